@@ -1,0 +1,12 @@
+namespace AldeLia.Services
+{
+    /// <summary>
+    /// Starts and stops background statistics dispatch.
+    /// </summary>
+    public interface IStatisticsDispatcherService
+    {
+        void Start();
+
+        void Stop();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace IxveTec
+{
+    public class BookDownloadingTerminatedException : Exception
+    {
+        public BookDownloadingTerminatedException() : base("Закачка прервана пользователем!")
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxveTec.Configuration
+{
+    public interface IAdditionContentConfiguration
+    {
+        string ContentPageHookScriptName { get; }
+
+        string NotFoundPage { get; }
+    }
+}

@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+using System;
+
+namespace IxveTec.Models.Web
+{
+    public class CheckCourseActivationResponse
+    {
+        [JsonProperty("activatedOn")]
+        public DateTime ActivatedOn { get; set; }
+
+        [JsonProperty("activationPeriod")]
+        public int ActivationPeriod { get; set; }
+    }
+}

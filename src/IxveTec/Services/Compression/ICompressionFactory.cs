@@ -1,0 +1,18 @@
+using System.IO;
+using IxveTec.Providers;
+
+namespace IxveTec.Services.Compression
+{
+    /// <summary>
+    /// Opens an archive from a stream, a path or a storage item. A null password means the archive
+    /// is opened without one.
+    /// </summary>
+    public interface ICompressionFactory
+    {
+        IArchiveReader OpenArchive(Stream stream, string pasword = null);
+
+        IArchiveReader OpenArchive(string archivePath, string pasword = null);
+
+        IArchiveReader OpenArchive(FileSystemStorageItem storageItem, string pasword = null);
+    }
+}

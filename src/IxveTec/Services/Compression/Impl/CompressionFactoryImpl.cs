@@ -1,0 +1,32 @@
+using System.IO;
+using IxveTec.Providers;
+
+namespace IxveTec.Services.Compression.Impl
+{
+    /// <summary>
+    /// Opens zip archives through SharpCompressReader from a stream, a file path or a storage item;
+    /// the caller disposes the reader.
+    /// </summary>
+    public class CompressionFactoryImpl : ICompressionFactory
+    {
+        public CompressionFactoryImpl()
+        {
+
+        }
+
+        public IArchiveReader OpenArchive(Stream stream, string pasword = null)
+        {
+            return new SharpCompressReader(stream, pasword);
+        }
+
+        public IArchiveReader OpenArchive(string archivePath, string pasword = null)
+        {
+            return new SharpCompressReader(archivePath, pasword);
+        }
+
+        public IArchiveReader OpenArchive(FileSystemStorageItem storageItem, string pasword = null)
+        {
+            return new SharpCompressReader(storageItem, pasword);
+        }
+    }
+}
