@@ -1,9 +1,6 @@
 using System;
-using IxveTec.Components.Moodle;
 using IxveTec.Configuration;
 using IxveTec.Database;
-using IxveTec.Helpers.Services;
-using IxveTec.Logging;
 using IxveTec.Models.Database.AppDatabase;
 using IxveTec.Services.Compression;
 

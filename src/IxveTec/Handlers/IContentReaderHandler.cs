@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
-using IxveTec.Logging;
 using IxveTec.Models.Data;
-using IxveTec.Models.Data.LessonTemplates.ContentPage;
-using IxveTec.Models.UI.Reader;
 using IxveTec.Providers;
 using IxveTec.Providers.Content;
 using IxveTec.Services.Compression;
-using IxveTec.Web.Moodle.Statistics;
 
 namespace IxveTec.Handlers
 {

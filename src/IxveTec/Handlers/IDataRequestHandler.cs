@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IxveTec.Models.Data;
-using IxveTec.Models.Data.MoodleResponse;
 using IxveTec.Models.UI;
-using IxveTec.Web.Moodle.LastActions;
 
 namespace IxveTec.Handlers
 {

@@ -1,5 +1,4 @@
 using IxveTec.Models.Data;
-using IxveTec.Models.Response;
 using IxveTec.Models.Web;
 using IxveTec.Providers.Database;
 using IxveTec.Web;

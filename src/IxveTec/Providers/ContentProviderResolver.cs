@@ -1,10 +1,7 @@
 using Newtonsoft.Json;
 using IxveTec.Models.Data;
 using IxveTec.Providers.Content;
-using IxveTec.Repositories.Sync;
-using IxveTec.Repositories.Sync.Server;
 using IxveTec.Utils;
-using IxveTec.Utils.PatternedParsing;
 using IxveTec.Web;
 using System;
 using System.Collections.Concurrent;

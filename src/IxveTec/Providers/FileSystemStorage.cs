@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using IxveTec.Configuration;
 using IxveTec.Models.Data;
 using IxveTec.Models.Database;
-using IxveTec.Repositories.Sync;
 using IxveTec.Utils;
 using System;
 using System.Collections.Generic;

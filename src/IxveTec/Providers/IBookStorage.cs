@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using IxveTec.Models.Data;
 using IxveTec.Models.Web;
-using IxveTec.Models.Data.LessonTemplates.Epub;
 
 namespace IxveTec.Providers
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using IxveTec.Logging;
 using IxveTec.Models;
 using IxveTec.Models.Data;
 using IxveTec.Models.Web;
@@ -92,7 +91,7 @@ namespace IxveTec.Web
         /* -------- Функции регистрации пользователя через мобильное приложение ------- */
         /* ---------------------------------------------------------------------------- */
 
-        SchoolListItem[] GetSchoolList();
+        IxveTec.Models.Web.SchoolListItem[] GetSchoolList();
 
         ClassListItem[] GetClassList(string schoolId);
 

@@ -55,7 +55,7 @@ namespace IxveTec.Books.Impl
             IBookContentReader result = new NormeviaBookContentReader(
                 CompressionFactory.OpenArchive(
                     storageItem,
-                    password: AppConfig.BookContentPassword
+                    AppConfig.BookContentPassword
                 )
             );
             return result;

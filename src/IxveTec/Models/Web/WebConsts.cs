@@ -1,4 +1,3 @@
-using IxveTec.Extensions;
 using IxveTec.Models.Web.NormeviaWebService.V1;
 
 namespace IxveTec.Models.Web

@@ -2,7 +2,6 @@ using IxveTec.Models.Database.AppDatabase;
 using IxveTec.Models.Web;
 using IxveTec.Providers.Database;
 using IxveTec.Repositories;
-using IxveTec.Repositories.Sync;
 using IxveTec.Utils;
 using SQLite;
 using System;

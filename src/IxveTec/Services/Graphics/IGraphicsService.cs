@@ -1,5 +1,4 @@
 using System.Dynamic;
-using AldeLia.Services.Graphics;
 
 namespace IxveTec.Services.Graphics
 {

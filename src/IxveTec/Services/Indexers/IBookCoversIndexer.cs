@@ -3,12 +3,10 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using IxveTec.Configuration;
-using IxveTec.Helpers.Services;
 using IxveTec.Models.Events;
 using IxveTec.Providers;
 using IxveTec.Repositories;
 using IxveTec.Services.Graphics;
-using IProcessRunner = IxveTec.Models.IProcessRunner;
 
 namespace IxveTec.Services.Indexers
 {

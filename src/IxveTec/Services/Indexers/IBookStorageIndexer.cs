@@ -3,15 +3,11 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using IxveTec.Configuration;
-using IxveTec.Helpers;
-using IxveTec.Helpers.Services;
 using IxveTec.Models.Database.AppDatabase;
 using IxveTec.Models.Events;
-using IxveTec.Models.Web.NormeviaWebService.V2.Requests;
 using IxveTec.Repositories;
 using IxveTec.Services.Compression;
 using IxveTec.Services.Graphics;
-using IProcessRunner = IxveTec.Models.IProcessRunner;
 
 namespace IxveTec.Services.Indexers
 {

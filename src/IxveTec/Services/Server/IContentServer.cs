@@ -1,9 +1,6 @@
 using System;
 using System.Reactive.Disposables;
 using System.Threading.Tasks;
-using IxveTec.Logging;
-using IxveTec.Realizations.Server;
-using SimpleHttpServer.Models;
 
 namespace IxveTec.Services.Server
 {

@@ -1,7 +1,7 @@
 using IxveTec.Models.Data.Compression;
 using IxveTec.Providers;
 using IxveTec.Utils;
-using SharpCompress.Archive.Zip;
+using SharpCompress.Archives.Zip;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,7 +53,7 @@ namespace IxveTec.Services.Compression.Impl
             }
             this.InputStream = stream;
             this.Password = pasword;
-            this.Arch = ZipArchive.Open(stream, pasword);
+            this.Arch = ZipArchive.Open(stream, new SharpCompress.Readers.ReaderOptions { Password = pasword });
             this.Disposables.Push(this.Arch);
         }
 

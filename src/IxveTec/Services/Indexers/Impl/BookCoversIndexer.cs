@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using IxveTec.Providers;
 using IxveTec.Web;
 using IxveTec.Models.Database.BookList;
-using IxveTec.Models.Book;
 using System.IO;
 using IxveTec.Configuration;
 using IxveTec.Services.Compression;

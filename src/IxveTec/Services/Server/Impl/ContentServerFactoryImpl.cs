@@ -1,10 +1,7 @@
 using IxveTec.Books;
 using IxveTec.Configuration;
-using IxveTec.Models.Data.Book.Content;
-using IxveTec.Models.Data.Book.Toc;
 using IxveTec.Models.Data.Reader;
 using IxveTec.Services.Content;
-using IxveTec.Services.Server.Impl.Endpoints;
 using IxveTec.Utils;
 
 namespace IxveTec.Services.Server.Impl

@@ -1,0 +1,9 @@
+namespace IxveTec.Providers.Content
+{
+    /// <summary>
+    /// Marks the parameters handed to a content provider.
+    /// </summary>
+    public interface IContentProviderParameters
+    {
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using IxveTec.Models.Data;
+using IxveTec.Models.Database.AppDatabase;
+using IxveTec.Providers;
+using IxveTec.Providers.Database;
+using IxveTec.Repositories;
+using IxveTec.Services.Indexers;
+using Xunit;
+
+namespace AldeLia.Tests
+{
+    public class CoreStorageTests
+    {
+        private const string SampleCourseId = "3f1c9a52-7d4e-4b8a-9c61-2a5e8f0d1b01";
+
+        [Fact]
+        public void AppDatabaseStoresModelAndCollectionItem()
+        {
+            var database = TestServices.Resolve<IAppDatabase>();
+            database.StoreDataModel(new Credentials("ivanov", "secret"));
+            database.StoreDataModel(new Credentials("petrov", "secret2"));
+            database.StoreDataToCollection("entry-1", new BookmarkCollectionItem { CourseId = "c1", CommentText = "Закладка" });
+
+            Assert.Equal("petrov", database.GetDataModel<Credentials>().Login);
+            var item = database.GetDataFromCollection<BookmarkCollectionItem>().Single(x => x.Id == "entry-1");
+            Assert.Equal("Закладка", item.Data.CommentText);
+
+            database.RemoveEntryFromCollection("entry-1");
+            database.RemoveDataModel<Credentials>();
+            Assert.DoesNotContain(database.GetDataFromCollection<BookmarkCollectionItem>(), x => x.Id == "entry-1");
+            Assert.Null(database.GetDataModel<Credentials>());
+        }
+
+        [Fact]
+        public void IndexingBookStorageAddsAndDropsBookRow()
+        {
+            var storage = TestServices.Resolve<IFileSystemStorage>();
+            var indexer = TestServices.Resolve<IBookStorageIndexer>();
+            var index = TestServices.Resolve<IBookIndexRepository>();
+            var bookPath = Path.Combine(storage.GetSectionPath(FileSystemCacheSection.bookStorage, ""), "sample.zip");
+            TestServices.MakeSampleBook(bookPath);
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(bookPath), "notes.txt"), "не книга");
+
+            indexer.IndexFileStorageBooksAsync(CancellationToken.None, null, false).Wait();
+
+            var row = index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem).Single();
+            Assert.Equal(SampleCourseId, row.CourseId);
+            Assert.Equal("Родная природа", row.Title);
+            Assert.Equal("sample.zip", row.BookFileName);
+
+            File.Delete(bookPath);
+            indexer.IndexFileStorageBooksAsync(CancellationToken.None, null, false).Wait();
+            Assert.Empty(index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem));
+        }
+
+        [Fact]
+        public void BriefcaseRepositoryAddsListsAndRemovesItem()
+        {
+            var briefcase = TestServices.Resolve<IBriefcaseRepository>();
+            var item = new BriefcaseTable { CourseId = "course-7", BookId = "book-7", Title = "Азбука", OwnerProfileId = "user-1" };
+
+            briefcase.SetItemAsync(item, true).Wait();
+            briefcase.SetItemAsync(new BriefcaseTable { CourseId = "course-7", Title = "Азбука, 2-е изд." }, true).Wait();
+            var stored = briefcase.GetAll().Where(x => x.CourseId == "course-7").ToList();
+            Assert.Single(stored);
+            Assert.Equal("Азбука, 2-е изд.", stored[0].Title);
+
+            briefcase.SetItemAsync(new BriefcaseTable { CourseId = "course-7" }, false).Wait();
+            Assert.DoesNotContain(briefcase.GetAll(), x => x.CourseId == "course-7");
+        }
+    }
+}
