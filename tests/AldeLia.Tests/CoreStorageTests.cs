@@ -46,14 +46,14 @@ namespace AldeLia.Tests
 
             indexer.IndexFileStorageBooksAsync(CancellationToken.None, null, false).Wait();
 
-            var row = index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem).Single();
+            var row = index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem).Single(x => x.BookFileName == "sample.zip");
             Assert.Equal(SampleCourseId, row.CourseId);
             Assert.Equal("Родная природа", row.Title);
             Assert.Equal("sample.zip", row.BookFileName);
 
             File.Delete(bookPath);
             indexer.IndexFileStorageBooksAsync(CancellationToken.None, null, false).Wait();
-            Assert.Empty(index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem));
+            Assert.DoesNotContain(index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem), x => x.BookFileName == "sample.zip");
         }
 
         [Fact]

@@ -2,17 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using IxveTec.Configuration;
-using IxveTec.Database;
-using IxveTec.Database.Impl;
-using IxveTec.Providers;
-using IxveTec.Providers.Database;
-using IxveTec.Repositories;
-using IxveTec.Repositories.Impl;
-using IxveTec.Services.Compression;
-using IxveTec.Services.Compression.Impl;
-using IxveTec.Services.Indexers;
-using IxveTec.Services.Indexers.Impl;
-using IxveTec.Web;
 using TinyIoC;
 using Xunit;
 
@@ -38,21 +27,13 @@ namespace AldeLia.Tests
 
     public static class TestServices
     {
+        /// <summary>
+        /// The core as InjectController wires it, with the test configuration.
+        /// </summary>
         static TestServices()
         {
-            var container = TinyIoCContainer.Current;
-            container.Register<IAppConfiguration, TestAppConfiguration>();
-            container.Register<ILog, GenericLog>();
-            container.Register<IAppDatabaseProvider, AppDatabaseSqliteProvider>();
-            container.Register<IAppBookStorageIndexDatabaseProvider, AppBookStorageIndexDatabaseSqliteProvider>();
-            container.Register<IWebDataProvider, GenericWebDataProvider>();
-            container.Register<ICompressionFactory, CompressionFactoryImpl>();
-            container.Register<IBookIndexRepository, BookIndexDatabaseRepository>();
-            container.Register<IBriefcaseRepository, BriefcaseDatabaseRepository>();
-            container.Register<IWebApi, NormeviaWebServiceApi>();
-            container.Register<IAppDatabase, SqliteAppDatabase>();
-            container.Register<IFileSystemStorage, FileSystemStorage>();
-            container.Register<IBookStorageIndexer, BookStorageIndexer>();
+            IxveTec.InjectController.GetInstance();
+            TinyIoCContainer.Current.Register<IAppConfiguration, TestAppConfiguration>();
         }
 
         public static T Resolve<T>() where T : class

@@ -66,7 +66,7 @@ namespace IxveTec.Providers
         /// Each course unpacks into its own subfolder of the temp content section, for example
         /// course "42" goes to "content-42".
         /// </summary>
-        private string GetBookSectionName(string courseId)
+        public static string GetBookSectionName(string courseId)
         {
             return String.Format("content-{0}", courseId);
         }
