@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using IxveTec.Models.Data;
 using IxveTec.Models.UI;
-using IxveTec.Models.UI.Reader;
 using IxveTec.Providers;
 using AldeLia.Models;
 using AldeLia.UI;

@@ -162,9 +162,7 @@ namespace AldeLia
             // 
             // MainMenuImages
             // 
-            this.MainMenuImages.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("MainMenuImages.ImageStream")));
             this.MainMenuImages.TransparentColor = System.Drawing.Color.Transparent;
-            this.MainMenuImages.Images.SetKeyName(0, "ic_menu_black_36dp_1x.png");
             // 
             // pnMainMenu
             // 

@@ -5,7 +5,6 @@ using System.Diagnostics;
 
 using TinyIoC;
 
-using AldeLia.StubLib;
 using AldeLia.App;
 using AldeLia.Forms;
 using AldeLia.UI.Components;
@@ -18,7 +17,7 @@ using AldeLia.Handlers.UiHandler;
 
 namespace AldeLia
 {
-    public partial class MainForm : Form, StubLib.IMainForm
+    public partial class MainForm : Form, IMainForm
     {
         #region PROPERTIES
 
@@ -248,7 +247,7 @@ namespace AldeLia
             }
         }
 
-        void StubLib.IMainForm.Close()
+        void IMainForm.Close()
         {
             this.Close();
         }

@@ -1,4 +1,4 @@
-namespace AldeLia
+namespace AldeLia.Handlers
 {
     /// <summary>
     /// Screen ids with explicit numbers, so stored and compared values stay stable.
@@ -6,6 +6,9 @@ namespace AldeLia
     public enum UiNavigationScreens
     {
         blank = 0,
+
+        // "No screen", the enum default that UiHandler.NavigateBack checks for.
+        none = blank,
 
         loginPage = 1,
 

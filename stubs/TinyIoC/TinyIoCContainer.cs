@@ -1,5 +1,5 @@
 // Stand-in for the TinyIoC container (the library is not served here). Written from its callers
-// in this program: Current, Register<I,T>(), Register<T>(), AsSingleton(),
+// in this program: Current, Register<I,T>(), Register<T>(), Register<T>(instance), AsSingleton(),
 // AsMultiInstance() and Resolve<T>() with constructor injection. It builds in with IxveTec and uses
 // SafeDictionary and the reflection helpers of src/System/Reflection/TypeExtender.cs.
 using System;
@@ -69,6 +69,19 @@ namespace TinyIoC
         public RegisterOptions Register<TRegister>() where TRegister : class
         {
             return Register<TRegister, TRegister>();
+        }
+
+        /// <summary>
+        /// One given instance answers every Resolve of the type.
+        /// </summary>
+        public RegisterOptions Register<TRegister>(TRegister instance) where TRegister : class
+        {
+            return Add(typeof(TRegister), new Registration
+            {
+                ImplementationType = instance.GetType(),
+                IsSingleton = true,
+                Instance = instance
+            });
         }
 
         public T Resolve<T>() where T : class

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using IxveTec.Configuration;
+using AldeLia.App;
 using TinyIoC;
 using Xunit;
 
@@ -10,30 +10,14 @@ using Xunit;
 namespace AldeLia.Tests
 {
     /// <summary>
-    /// The program's configuration with every path under one temporary folder.
+    /// The program as its own start path (AppInitializer) wires it. Its folders follow HOME, which
+    /// .ci/run points at a fresh temporary folder for the test run.
     /// </summary>
-    public class TestAppConfiguration : BaseAppConfiguration
-    {
-        public static readonly string Root = Path.Combine(Path.GetTempPath(), "aldelia-tests-" + Guid.NewGuid().ToString("N"));
-
-        public TestAppConfiguration()
-        {
-            Directory.CreateDirectory(Root);
-            _appDatabasePath = Path.Combine(Root, DEFAULT_APP_DATABASE_NAME);
-            _appBookStorageIndexDatabasePath = Path.Combine(Root, DEFAULT_APP_BOOK_STORAGE_INDEX_DATABASE_NAME);
-            _appCacheDirectoryPath = Path.Combine(Root, "Cache");
-        }
-    }
-
     public static class TestServices
     {
-        /// <summary>
-        /// The core as InjectController wires it, with the test configuration.
-        /// </summary>
         static TestServices()
         {
-            IxveTec.InjectController.GetInstance();
-            TinyIoCContainer.Current.Register<IAppConfiguration, TestAppConfiguration>();
+            new AppInitializer().Init();
         }
 
         public static T Resolve<T>() where T : class

@@ -33,7 +33,7 @@ namespace AldeLia.Handlers
 
         void LoadHtml(string html);
 
-        void InvokeScript(string scriptName, object[] args);
+        void InvokeScript(string scriptName, params object[] args);
 
         string GetCurrentUrl();
 

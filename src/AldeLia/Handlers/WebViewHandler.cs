@@ -159,7 +159,7 @@ namespace AldeLia.Handlers
         /// </summary>
         /// <param name="scriptName">Имя метода</param>
         /// <param name="args">Аргументы метода</param>
-        public void InvokeScript(string scriptName, object[] args)
+        public void InvokeScript(string scriptName, params object[] args)
         {
             MainForm.UiThread = () =>
             {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using IxveTec.Exceptions;
 using IxveTec.Handlers;
@@ -23,7 +24,6 @@ using AldeLia.Services.Windows;
 using AldeLia.UI;
 using AldeLia.UI.Controllers;
 using AldeLia.UI.Controllers.BookList;
-using AldeLia.UI.Controllers.IUiController;
 using AldeLia.Utils;
 
 #endregion

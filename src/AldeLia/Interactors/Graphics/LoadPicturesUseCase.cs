@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 
 using IxveTec.Configuration;
 using IxveTec.Interactors;
-using IxveTec.Models.Entities;
 using IxveTec.Providers;
 using IxveTec.Utils;
 

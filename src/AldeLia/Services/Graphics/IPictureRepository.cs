@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Net.Http;
-using IxveTec.Logging;
 using IxveTec.Services.Graphics;
 
 namespace AldeLia.Services.Graphics

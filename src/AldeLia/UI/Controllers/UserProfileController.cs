@@ -1,4 +1,3 @@
-using AldeLia.Services.InfoTransfer;
 using AldeLia.Utils;
 using AldeLia.Handlers;
 using Newtonsoft.Json;
@@ -8,7 +7,6 @@ using IxveTec.Utils;
 using System.Linq;
 using AldeLia.Models.Attributes;
 using AldeLia.Properties;
-using AldeLia.Interactors.LocalStorageInteractors;
 using System;
 
 namespace AldeLia.UI.Controllers

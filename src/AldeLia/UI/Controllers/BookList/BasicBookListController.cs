@@ -1,7 +1,6 @@
 using IxveTec.Interactors.Briefcase;
 using IxveTec.Models.Data;
 using IxveTec.Models.Data.Queries;
-using IxveTec.Models.Domain;
 using IxveTec.Models.Events;
 using IxveTec.Repositories;
 using IxveTec.Services.Background;
@@ -10,7 +9,6 @@ using AldeLia.Handlers;
 using AldeLia.Interactors.Graphics;
 using AldeLia.Models.Controllers;
 using AldeLia.Properties;
-using AldeLia.Services.InfoTransfer;
 using AldeLia.Utils;
 using AldeLia.Utils.Extensions;
 using Newtonsoft.Json;

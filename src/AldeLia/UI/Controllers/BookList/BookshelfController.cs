@@ -1,5 +1,4 @@
 using IxveTec.Repositories;
-using IxveTec.Repositories.Keys;
 using IxveTec.Services;
 using IxveTec.Services.Background;
 using IxveTec.Services.Content;

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using IxveTec.Providers;
+
+namespace AldeLia.Utils
+{
+    public static class BookStorageHelper
+    {
+        /// <summary>
+        /// Copies the chosen book files into the book storage folder under targetDir (where the
+        /// indexer looks for them) off the UI thread, then reports on the calling thread.
+        /// </summary>
+        public static void BeginCopyContentIntoStorage(string targetDir, string[] files, Action<Exception> onComplete)
+        {
+            var context = SynchronizationContext.Current;
+            Task.Run(() =>
+            {
+                var storageDir = Path.Combine(targetDir, FileSystemStorage.DIR_BOOK_STORAGE);
+                Directory.CreateDirectory(storageDir);
+                foreach (var file in files)
+                {
+                    File.Copy(file, Path.Combine(storageDir, Path.GetFileName(file)), true);
+                }
+            }).ContinueWith(task =>
+            {
+                var error = task.Exception?.GetBaseException();
+                SendOrPostCallback complete = _ => onComplete?.Invoke(error);
+                if (context != null) context.Post(complete, null); else complete(null);
+            });
+        }
+    }
+}
