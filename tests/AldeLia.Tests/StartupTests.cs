@@ -6,6 +6,7 @@ using AldeLia.Services.Graphics;
 using AldeLia.Services.Windows;
 using IxveTec.Configuration;
 using IxveTec.Handlers;
+using IxveTec.Providers;
 using IxveTec.Services.Graphics;
 using Xunit;
 
@@ -16,19 +17,48 @@ namespace AldeLia.Tests
         [Fact]
         public void StartPathBuildsServicesAndMainForm()
         {
-            Assert.Same(TestServices.Resolve<IAppConfiguration>(), TestServices.Resolve<IWinAppConfiguration>());
-            Assert.NotNull(TestServices.Resolve<IGraphicsService>());
-            Assert.NotNull(TestServices.Resolve<IPictureRepository>());
-            Assert.NotNull(TestServices.Resolve<IDataRequestHandler>());
-
-            using (var form = new MainForm())
+            TestServices.OnUiThread(() =>
             {
-                var uiHandler = TestServices.Resolve<IUiHandler>();
-                Assert.Same(form, uiHandler.MainForm);
-                Assert.Same(TestServices.Resolve<IAppUpdatesHandler>(), TestServices.Resolve<IAppUpdatesHandler>());
-                Assert.NotNull(TestServices.Resolve<IBookDownloaderWindows>());
-                TestServices.Resolve<IStatisticsDispatcherService>().Stop();
-            }
+                Assert.Same(TestServices.Resolve<IAppConfiguration>(), TestServices.Resolve<IWinAppConfiguration>());
+                Assert.NotNull(TestServices.Resolve<IGraphicsService>());
+                Assert.NotNull(TestServices.Resolve<IPictureRepository>());
+                Assert.NotNull(TestServices.Resolve<IDataRequestHandler>());
+
+                using (var form = new MainForm())
+                {
+                    Assert.Same(form, TestServices.Resolve<IUiHandler>().MainForm);
+                    Assert.Same(TestServices.Resolve<IAppUpdatesHandler>(), TestServices.Resolve<IAppUpdatesHandler>());
+                    Assert.NotNull(TestServices.Resolve<IBookDownloaderWindows>());
+                    TestServices.Resolve<IStatisticsDispatcherService>().Stop();
+                }
+            });
+        }
+
+        /// <summary>
+        /// With the renderer stand-in: the welcome page reports its screen, and a click dispatched
+        /// on its button runs the page's script, whose action leads to the login screen.
+        /// </summary>
+        [Fact]
+        public void WelcomePageActionLeadsToLogin()
+        {
+            TestServices.OnUiThread(() =>
+            {
+                TestServices.Resolve<IAccountManager>().CurrentUser = null;
+                var webView = TestServices.Resolve<IWebViewHandler>();
+                using (var form = new MainForm())
+                {
+                    var uiHandler = TestServices.Resolve<IUiHandler>();
+                    form.Show();
+                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "welcome"));
+                    Assert.Equal(UiNavigationScreens.welcome, uiHandler.CurrentScreen);
+
+                    webView.GetElementById("btn-authorization").RaiseEvent("onclick");
+
+                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
+                    Assert.Equal(UiNavigationScreens.loginPage, uiHandler.CurrentScreen);
+                    TestServices.Resolve<IStatisticsDispatcherService>().Stop();
+                }
+            });
         }
     }
 }

@@ -1,6 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
 using AldeLia.App;
 using TinyIoC;
 using Xunit;
@@ -15,9 +19,64 @@ namespace AldeLia.Tests
     /// </summary>
     public static class TestServices
     {
+        private static SynchronizationContext UiContext;
+
+        /// <summary>
+        /// The program starts on one UI thread with a message loop, as Program.Main does; the
+        /// window tests run there too.
+        /// </summary>
         static TestServices()
         {
-            new AppInitializer().Init();
+            var ready = new ManualResetEventSlim();
+            SynchronizationContext context = null;
+            var thread = new Thread(() =>
+            {
+                using (var control = new Control())
+                {
+                    control.CreateControl();
+                    context = SynchronizationContext.Current;
+                    ready.Set();
+                    Application.Run();
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.Wait();
+            UiContext = context;
+            OnUiThread(() => new AppInitializer().Init());
+        }
+
+        public static void OnUiThread(Action action)
+        {
+            Exception error = null;
+            UiContext.Send(_ =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+            }, null);
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// On the UI thread: handles window messages until the condition holds or ten seconds pass.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed > TimeSpan.FromSeconds(10)) return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
         }
 
         public static T Resolve<T>() where T : class

@@ -163,7 +163,8 @@ namespace AldeLia.Handlers
         {
             MainForm.UiThread = () =>
             {
-                WebView.Document.InvokeScript(scriptName, args);
+                // Mono's HtmlDocument.InvokeScript fails on a null argument array before it reaches the engine.
+                WebView.Document.InvokeScript(scriptName, args ?? new object[0]);
             };
         }
 
@@ -189,9 +190,16 @@ namespace AldeLia.Handlers
             {
                 var head = WebView.Document.GetElementsByTagName("head")[0];
                 var js = WebView.Document.CreateElement("script");
-                var element = (IHTMLScriptElement)js.DomElement;
                 head.AppendChild(js);
-                element.text = text;
+                try
+                {
+                    ((IHTMLScriptElement)js.DomElement).text = text;
+                }
+                catch (NotSupportedException)
+                {
+                    // Mono's HtmlElement has no DomElement; its engine runs the script from the element's text.
+                    js.InnerText = text;
+                }
             };
         }
 
@@ -199,9 +207,19 @@ namespace AldeLia.Handlers
         {
             MainForm.UiThread = () =>
             {
-                var dom = (IHTMLDocument2)WebView.Document.DomDocument;
-                var stylesheet = dom.createStyleSheet("", 0);
-                stylesheet.cssText = text;
+                try
+                {
+                    var dom = (IHTMLDocument2)WebView.Document.DomDocument;
+                    var stylesheet = dom.createStyleSheet("", 0);
+                    stylesheet.cssText = text;
+                }
+                catch (NotSupportedException)
+                {
+                    // Mono's HtmlDocument has no DomDocument: the style sheet goes into the head as a style element.
+                    var style = WebView.Document.CreateElement("style");
+                    style.InnerText = text;
+                    WebView.Document.GetElementsByTagName("head")[0].AppendChild(style);
+                }
             };
         }
 
