@@ -2,11 +2,13 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Net;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using AldeLia.App;
 using TinyIoC;
+using WebServices;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +22,17 @@ namespace AldeLia.Tests
     public static class TestServices
     {
         private static SynchronizationContext UiContext;
+
+        /// <summary>
+        /// Where the tests and their data (books/, data/) are.
+        /// </summary>
+        public static string TestDirectory => Path.GetDirectoryName(typeof(TestServices).Assembly.Location);
+
+        /// <summary>
+        /// The web services stand-in, on a free port of 127.0.0.1; the program reaches it as its
+        /// HTTP proxy, as the start command sets it.
+        /// </summary>
+        public static readonly WebServicesServer WebServices = new WebServicesServer(TestDirectory);
 
         /// <summary>
         /// The program starts on one UI thread with a message loop, as Program.Main does; the
@@ -44,6 +57,7 @@ namespace AldeLia.Tests
             thread.Start();
             ready.Wait();
             UiContext = context;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", WebServices.Start());
             OnUiThread(() => new AppInitializer().Init());
         }
 
@@ -79,6 +93,18 @@ namespace AldeLia.Tests
             return true;
         }
 
+        /// <summary>
+        /// Runs a request of the program's IDataRequestHandler and waits for its answer.
+        /// </summary>
+        public static Exception Call(Action<Action<Exception>> begin)
+        {
+            Exception result = null;
+            var done = new ManualResetEventSlim();
+            begin(e => { result = e; done.Set(); });
+            if (!done.Wait(TimeSpan.FromSeconds(20))) throw new TimeoutException();
+            return result;
+        }
+
         public static T Resolve<T>() where T : class
         {
             return TinyIoCContainer.Current.Resolve<T>();
@@ -89,7 +115,7 @@ namespace AldeLia.Tests
         /// </summary>
         public static void MakeSampleBook(string bookPath)
         {
-            var source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "books", "sample-book");
+            var source = Path.Combine(TestDirectory, "books", "sample-book");
             Directory.CreateDirectory(Path.GetDirectoryName(bookPath));
             File.Delete(bookPath);
             ZipFile.CreateFromDirectory(source, bookPath);

@@ -24,7 +24,12 @@ namespace IxveTec.Models.Web
                 Exception selectedException = new Exception(Error);
 
                 // looking for exception class with name equal to 'Result' field
-                var resultTypeName = AppDomain.CurrentDomain.GetAssemblies().SelectMany(s => s.GetTypes())
+                // Only assemblies that can hold a subclass (this one and those referencing it) are
+                // searched: reading the types of every loaded assembly crashes Mono on some (ZstdSharp).
+                var ownAssembly = typeof(BasicWebException).Assembly;
+                var resultTypeName = AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => a == ownAssembly || a.GetReferencedAssemblies().Any(r => r.Name == ownAssembly.GetName().Name))
+                    .SelectMany(s => s.GetTypes())
                     .Where(p => 
                         typeof(BasicWebException).IsAssignableFrom(p) && (p.Name.ToLower() == Result.ToLower())
                     ).FirstOrDefault();
