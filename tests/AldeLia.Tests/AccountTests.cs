@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using AldeLia.Handlers;
 using AldeLia.Handlers.UiHandler;
 using AldeLia.Services;
@@ -83,7 +84,37 @@ namespace AldeLia.Tests
         }
 
         /// <summary>
-        /// The login page's form, sent by its own script, signs in and opens the bookshelf.
+        /// The profile page shows the signed-in user; its log-out leads to the login page.
+        /// </summary>
+        [Fact]
+        public void ProfilePageShowsUserAndLogsOut()
+        {
+            Register("belova");
+            Assert.Null(TestServices.Call(done => Requests.BeginAuthentification("belova", "secret", done)));
+            TestServices.OnUiThread(() =>
+            {
+                var webView = TestServices.Resolve<IWebViewHandler>();
+                using (var form = new MainForm())
+                {
+                    var uiHandler = TestServices.Resolve<IUiHandler>();
+                    form.Show();
+                    uiHandler.CurrentScreen = UiNavigationScreens.userProfile;
+                    Assert.True(TestServices.WaitFor(() => webView.GetElementById("profile-Login")?.InnerText == "belova"));
+                    Assert.Equal("5А", webView.GetElementById("profile-Class").InnerText);
+
+                    webView.GetElementById("btn-logout").RaiseEvent("onclick");
+
+                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
+                    Assert.Null(Accounts.CurrentUser);
+                    Assert.True(TestServices.WaitFor(() => !TestServices.Resolve<IBooksIndexationService>().IsServiceRunning));
+                    TestServices.Resolve<IStatisticsDispatcherService>().Stop();
+                }
+            });
+        }
+
+        /// <summary>
+        /// The login page's form, sent by its own script: a wrong password shows the error and the
+        /// page stays; the right one signs in and opens the bookshelf.
         /// </summary>
         [Fact]
         public void LoginPageSignsInAndOpensBookshelf()
@@ -101,7 +132,16 @@ namespace AldeLia.Tests
                     uiHandler.CurrentScreen = UiNavigationScreens.loginPage;
                     Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
 
+                    var boxes = new List<string>();
+                    var closer = TestServices.CloseMessageBoxes(boxes);
                     webView.GetElementById("login").SetAttribute("value", "orlova");
+                    webView.GetElementById("password").SetAttribute("value", "wrong");
+                    webView.GetElementById("btn-submit").RaiseEvent("onclick");
+                    Assert.True(TestServices.WaitFor(() => boxes.Count > 0));
+                    closer.Stop();
+                    Assert.Equal("Ошибка: Неверный логин или пароль", boxes[0]);
+                    Assert.Equal("login", webView.CurrentNavigationId);
+
                     webView.GetElementById("password").SetAttribute("value", "secret");
                     webView.GetElementById("btn-submit").RaiseEvent("onclick");
 

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
@@ -103,6 +106,26 @@ namespace AldeLia.Tests
             begin(e => { result = e; done.Set(); });
             if (!done.Wait(TimeSpan.FromSeconds(20))) throw new TimeoutException();
             return result;
+        }
+
+        /// <summary>
+        /// On the UI thread: closes every message box the program shows and keeps its caption and
+        /// text ("Ошибка: ..."), until the returned timer is stopped.
+        /// </summary>
+        public static System.Windows.Forms.Timer CloseMessageBoxes(List<string> shown)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    var text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
+                    shown.Add(box.Text + ": " + text);
+                    box.Close();
+                }
+            };
+            timer.Start();
+            return timer;
         }
 
         public static T Resolve<T>() where T : class
