@@ -27,6 +27,8 @@ namespace WebServices
         public const string APP_SERVICE_HOST = "app-service.example";
         public const string READER_APP_HOST = "reader-app.example";
         public const string EDU_PORTAL_HOST = "edu-portal.example";
+        private const int ARCHIVE_CHUNK_SIZE = 1024;
+        private const int ARCHIVE_CHUNK_DELAY_MS = 100;
 
         public class User
         {
@@ -175,6 +177,7 @@ namespace WebServices
             public int Status = 200;
             public string ContentType = "application/json; charset=utf-8";
             public byte[] Body = new byte[0];
+            public bool Throttled;
             public Dictionary<string, string> Headers = new Dictionary<string, string>();
 
             public static Response Json(object value, int status = 200)
@@ -194,6 +197,10 @@ namespace WebServices
             return b < 0 && line.Count == 0 ? null : Encoding.UTF8.GetString(line.ToArray());
         }
 
+        /// <summary>
+        /// Answers the requests of one connection in turn (HTTP/1.1 keeps it open) until the
+        /// client closes it.
+        /// </summary>
         private void Serve(TcpClient client)
         {
             using (client)
@@ -201,51 +208,64 @@ namespace WebServices
             {
                 try
                 {
-                    var requestLine = ReadLine(stream)?.Split(' ');
-                    if (requestLine == null || requestLine.Length < 2) return;
-                    var request = new Request { Method = requestLine[0] };
-                    string line;
-                    while (!string.IsNullOrEmpty(line = ReadLine(stream)))
-                    {
-                        int colon = line.IndexOf(':');
-                        if (colon > 0) request.Headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
-                    }
-                    // A proxy request names the whole address; a direct one only the path.
-                    request.Url = requestLine[1].StartsWith("http://")
-                        ? new Uri(requestLine[1])
-                        : new Uri("http://" + request.Headers["Host"] + requestLine[1]);
-                    if (request.Headers.TryGetValue("Expect", out string expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
-                    {
-                        var go = Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n");
-                        stream.Write(go, 0, go.Length);
-                    }
-                    if (request.Headers.TryGetValue("Content-Length", out string length))
-                    {
-                        var body = new byte[int.Parse(length)];
-                        int read = 0, count;
-                        while (read < body.Length && (count = stream.Read(body, read, body.Length - read)) > 0) read += count;
-                        request.Body = Encoding.UTF8.GetString(body, 0, read);
-                    }
-                    Console.WriteLine("{0} {1}", request.Method, request.Url);
-                    Write(stream, Route(request));
+                    while (ServeRequest(stream)) { }
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("error: " + e.Message);
+                    Console.WriteLine("connection closed: " + e.Message);
                 }
             }
+        }
+
+        private bool ServeRequest(Stream stream)
+        {
+            var requestLine = ReadLine(stream)?.Split(' ');
+            if (requestLine == null || requestLine.Length < 2) return false;
+            var request = new Request { Method = requestLine[0] };
+            string line;
+            while (!string.IsNullOrEmpty(line = ReadLine(stream)))
+            {
+                int colon = line.IndexOf(':');
+                if (colon > 0) request.Headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+            }
+            // A proxy request names the whole address; a direct one only the path.
+            request.Url = requestLine[1].StartsWith("http://")
+                ? new Uri(requestLine[1])
+                : new Uri("http://" + request.Headers["Host"] + requestLine[1]);
+            if (request.Headers.TryGetValue("Expect", out string expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
+            {
+                var go = Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n");
+                stream.Write(go, 0, go.Length);
+            }
+            if (request.Headers.TryGetValue("Content-Length", out string length))
+            {
+                var body = new byte[int.Parse(length)];
+                int read = 0, count;
+                while (read < body.Length && (count = stream.Read(body, read, body.Length - read)) > 0) read += count;
+                request.Body = Encoding.UTF8.GetString(body, 0, read);
+            }
+            Console.WriteLine("{0} {1}", request.Method, request.Url);
+            Write(stream, Route(request));
+            return !(request.Headers.TryGetValue("Connection", out string connection) && connection.Equals("close", StringComparison.OrdinalIgnoreCase));
         }
 
         private static void Write(Stream stream, Response response)
         {
             var head = new StringBuilder();
             head.AppendFormat("HTTP/1.1 {0} {1}\r\n", response.Status, ((HttpStatusCode)response.Status).ToString());
-            head.AppendFormat("Content-Type: {0}\r\nContent-Length: {1}\r\nConnection: close\r\n", response.ContentType, response.Body.Length);
+            head.AppendFormat("Content-Type: {0}\r\nContent-Length: {1}\r\n", response.ContentType, response.Body.Length);
             foreach (var header in response.Headers) head.AppendFormat("{0}: {1}\r\n", header.Key, header.Value);
             head.Append("\r\n");
             var bytes = Encoding.ASCII.GetBytes(head.ToString());
             stream.Write(bytes, 0, bytes.Length);
-            stream.Write(response.Body, 0, response.Body.Length);
+            // Archives go out a kilobyte at a time, as over a slow line, so a download can be seen and cancelled.
+            int chunk = response.Throttled ? ARCHIVE_CHUNK_SIZE : Math.Max(response.Body.Length, 1);
+            for (int offset = 0; offset < response.Body.Length; offset += chunk)
+            {
+                stream.Write(response.Body, offset, Math.Min(chunk, response.Body.Length - offset));
+                stream.Flush();
+                if (response.Throttled) Thread.Sleep(ARCHIVE_CHUNK_DELAY_MS);
+            }
         }
 
         private Response Route(Request request)
@@ -396,7 +416,7 @@ namespace WebServices
         {
             var book = Books.FirstOrDefault(x => x.CourseId == courseId);
             if (book == null) return new Response { Status = 404 };
-            var response = new Response { ContentType = "application/zip", Body = book.Archive };
+            var response = new Response { ContentType = "application/zip", Body = book.Archive, Throttled = true };
             if (request.Headers.TryGetValue("Range", out string range) && range.StartsWith("bytes=") && range.EndsWith("-"))
             {
                 int from = int.Parse(range.Substring(6, range.Length - 7));

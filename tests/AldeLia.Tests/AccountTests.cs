@@ -91,24 +91,16 @@ namespace AldeLia.Tests
         {
             Register("belova");
             Assert.Null(TestServices.Call(done => Requests.BeginAuthentification("belova", "secret", done)));
-            TestServices.OnUiThread(() =>
+            TestServices.WithMainForm((webView, uiHandler) =>
             {
-                var webView = TestServices.Resolve<IWebViewHandler>();
-                using (var form = new MainForm())
-                {
-                    var uiHandler = TestServices.Resolve<IUiHandler>();
-                    form.Show();
-                    uiHandler.CurrentScreen = UiNavigationScreens.userProfile;
-                    Assert.True(TestServices.WaitFor(() => webView.GetElementById("profile-Login")?.InnerText == "belova"));
-                    Assert.Equal("5А", webView.GetElementById("profile-Class").InnerText);
+                uiHandler.CurrentScreen = UiNavigationScreens.userProfile;
+                Assert.True(TestServices.WaitFor(() => webView.GetElementById("profile-Login")?.InnerText == "belova"));
+                Assert.Equal("5А", webView.GetElementById("profile-Class").InnerText);
 
-                    webView.GetElementById("btn-logout").RaiseEvent("onclick");
+                webView.GetElementById("btn-logout").RaiseEvent("onclick");
 
-                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
-                    Assert.Null(Accounts.CurrentUser);
-                    Assert.True(TestServices.WaitFor(() => !TestServices.Resolve<IBooksIndexationService>().IsServiceRunning));
-                    TestServices.Resolve<IStatisticsDispatcherService>().Stop();
-                }
+                Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
+                Assert.Null(Accounts.CurrentUser);
             });
         }
 
@@ -120,37 +112,29 @@ namespace AldeLia.Tests
         public void LoginPageSignsInAndOpensBookshelf()
         {
             Register("orlova");
-            TestServices.OnUiThread(() =>
+            Accounts.CurrentUser = null;
+            TestServices.WithMainForm((webView, uiHandler) =>
             {
-                Accounts.CurrentUser = null;
-                var webView = TestServices.Resolve<IWebViewHandler>();
-                using (var form = new MainForm())
-                {
-                    var uiHandler = TestServices.Resolve<IUiHandler>();
-                    form.Show();
-                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "welcome"));
-                    uiHandler.CurrentScreen = UiNavigationScreens.loginPage;
-                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
+                Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "welcome"));
+                uiHandler.CurrentScreen = UiNavigationScreens.loginPage;
+                Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
 
-                    var boxes = new List<string>();
-                    var closer = TestServices.CloseMessageBoxes(boxes);
-                    webView.GetElementById("login").SetAttribute("value", "orlova");
-                    webView.GetElementById("password").SetAttribute("value", "wrong");
-                    webView.GetElementById("btn-submit").RaiseEvent("onclick");
-                    Assert.True(TestServices.WaitFor(() => boxes.Count > 0));
-                    closer.Stop();
-                    Assert.Equal("Ошибка: Неверный логин или пароль", boxes[0]);
-                    Assert.Equal("login", webView.CurrentNavigationId);
+                var boxes = new List<string>();
+                var closer = TestServices.CloseMessageBoxes(boxes);
+                webView.GetElementById("login").SetAttribute("value", "orlova");
+                webView.GetElementById("password").SetAttribute("value", "wrong");
+                webView.GetElementById("btn-submit").RaiseEvent("onclick");
+                Assert.True(TestServices.WaitFor(() => boxes.Count > 0));
+                closer.Stop();
+                Assert.Equal("Ошибка: Неверный логин или пароль", boxes[0]);
+                Assert.Equal("login", webView.CurrentNavigationId);
 
-                    webView.GetElementById("password").SetAttribute("value", "secret");
-                    webView.GetElementById("btn-submit").RaiseEvent("onclick");
+                webView.GetElementById("password").SetAttribute("value", "secret");
+                webView.GetElementById("btn-submit").RaiseEvent("onclick");
 
-                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "bookshelf"));
-                    Assert.Equal(UiNavigationScreens.bookshelf, uiHandler.CurrentScreen);
-                    Assert.Equal("orlova", Accounts.CurrentUser.UserLogin);
-                    Assert.True(TestServices.WaitFor(() => !TestServices.Resolve<IBooksIndexationService>().IsServiceRunning));
-                    TestServices.Resolve<IStatisticsDispatcherService>().Stop();
-                }
+                Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "bookshelf"));
+                Assert.Equal(UiNavigationScreens.bookshelf, uiHandler.CurrentScreen);
+                Assert.Equal("orlova", Accounts.CurrentUser.UserLogin);
             });
         }
     }

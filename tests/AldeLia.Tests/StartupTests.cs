@@ -41,23 +41,16 @@ namespace AldeLia.Tests
         [Fact]
         public void WelcomePageActionLeadsToLogin()
         {
-            TestServices.OnUiThread(() =>
+            TestServices.Resolve<IAccountManager>().CurrentUser = null;
+            TestServices.WithMainForm((webView, uiHandler) =>
             {
-                TestServices.Resolve<IAccountManager>().CurrentUser = null;
-                var webView = TestServices.Resolve<IWebViewHandler>();
-                using (var form = new MainForm())
-                {
-                    var uiHandler = TestServices.Resolve<IUiHandler>();
-                    form.Show();
-                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "welcome"));
-                    Assert.Equal(UiNavigationScreens.welcome, uiHandler.CurrentScreen);
+                Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "welcome"));
+                Assert.Equal(UiNavigationScreens.welcome, uiHandler.CurrentScreen);
 
-                    webView.GetElementById("btn-authorization").RaiseEvent("onclick");
+                webView.GetElementById("btn-authorization").RaiseEvent("onclick");
 
-                    Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
-                    Assert.Equal(UiNavigationScreens.loginPage, uiHandler.CurrentScreen);
-                    TestServices.Resolve<IStatisticsDispatcherService>().Stop();
-                }
+                Assert.True(TestServices.WaitFor(() => webView.CurrentNavigationId == "login"));
+                Assert.Equal(UiNavigationScreens.loginPage, uiHandler.CurrentScreen);
             });
         }
     }

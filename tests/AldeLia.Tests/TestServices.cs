@@ -10,6 +10,10 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using AldeLia.App;
+using AldeLia.Handlers;
+using AldeLia.Handlers.UiHandler;
+using AldeLia.Services;
+using IxveTec.Services.Background;
 using TinyIoC;
 using WebServices;
 using Xunit;
@@ -82,14 +86,14 @@ namespace AldeLia.Tests
         }
 
         /// <summary>
-        /// On the UI thread: handles window messages until the condition holds or ten seconds pass.
+        /// On the UI thread: handles window messages until the condition holds or the seconds pass.
         /// </summary>
-        public static bool WaitFor(Func<bool> condition)
+        public static bool WaitFor(Func<bool> condition, int seconds = 10)
         {
             var watch = Stopwatch.StartNew();
             while (!condition())
             {
-                if (watch.Elapsed > TimeSpan.FromSeconds(10)) return false;
+                if (watch.Elapsed > TimeSpan.FromSeconds(seconds)) return false;
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
@@ -109,8 +113,8 @@ namespace AldeLia.Tests
         }
 
         /// <summary>
-        /// On the UI thread: closes every message box the program shows and keeps its caption and
-        /// text ("Ошибка: ..."), until the returned timer is stopped.
+        /// On the UI thread: answers OK to every message box the program shows and keeps its caption
+        /// and text ("Ошибка: ..."), until the returned timer is stopped.
         /// </summary>
         public static System.Windows.Forms.Timer CloseMessageBoxes(List<string> shown)
         {
@@ -121,11 +125,35 @@ namespace AldeLia.Tests
                 {
                     var text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
                     shown.Add(box.Text + ": " + text);
-                    box.Close();
+                    box.DialogResult = DialogResult.OK;
                 }
             };
             timer.Start();
             return timer;
+        }
+
+        /// <summary>
+        /// Runs body on the UI thread with the program's main window shown, as Program.Main shows
+        /// it; afterwards the indexing it started has ended and its statistics sender is stopped.
+        /// </summary>
+        public static void WithMainForm(Action<IWebViewHandler, IUiHandler> body)
+        {
+            OnUiThread(() =>
+            {
+                using (var form = new MainForm())
+                {
+                    try
+                    {
+                        form.Show();
+                        body(Resolve<IWebViewHandler>(), Resolve<IUiHandler>());
+                    }
+                    finally
+                    {
+                        WaitFor(() => !Resolve<IBooksIndexationService>().IsServiceRunning);
+                        Resolve<IStatisticsDispatcherService>().Stop();
+                    }
+                }
+            });
         }
 
         public static T Resolve<T>() where T : class

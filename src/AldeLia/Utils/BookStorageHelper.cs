@@ -3,6 +3,8 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using IxveTec.Providers;
+using IxveTec.Services.Background;
+using TinyIoC;
 
 namespace AldeLia.Utils
 {
@@ -10,7 +12,8 @@ namespace AldeLia.Utils
     {
         /// <summary>
         /// Copies the chosen book files into the book storage folder under targetDir (where the
-        /// indexer looks for them) off the UI thread, then reports on the calling thread.
+        /// indexer looks for them) off the UI thread and starts the indexing that puts them on the
+        /// shelf, then reports on the calling thread.
         /// </summary>
         public static void BeginCopyContentIntoStorage(string targetDir, string[] files, Action<Exception> onComplete)
         {
@@ -23,6 +26,7 @@ namespace AldeLia.Utils
                 {
                     File.Copy(file, Path.Combine(storageDir, Path.GetFileName(file)), true);
                 }
+                TinyIoCContainer.Current.Resolve<IBooksIndexationService>().Start();
             }).ContinueWith(task =>
             {
                 var error = task.Exception?.GetBaseException();

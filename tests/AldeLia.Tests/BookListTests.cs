@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Threading;
+using AldeLia.Configuration;
+using AldeLia.Handlers;
+using AldeLia.Services;
+using AldeLia.Utils;
+using IxveTec.Handlers;
+using IxveTec.Interactors.Briefcase;
+using IxveTec.Models.Data.Queries;
+using IxveTec.Models.Events;
+using IxveTec.Providers;
+using IxveTec.Repositories;
+using IxveTec.Services.Background;
+using IxveTec.Services.Content;
+using Xunit;
+
+namespace AldeLia.Tests
+{
+    public class BookListTests
+    {
+        private const string SampleCourseId = "3f1c9a52-7d4e-4b8a-9c61-2a5e8f0d1b01";
+        private const string SecondCourseId = "8c2d4e6f-1a3b-4c5d-9e7f-0a1b2c3d4e02";
+
+        private readonly IFileSystemStorage Storage = TestServices.Resolve<IFileSystemStorage>();
+        private readonly IBookIndexRepository Index = TestServices.Resolve<IBookIndexRepository>();
+
+        /// <summary>
+        /// Signed in, with the catalogue of the stand-in indexed.
+        /// </summary>
+        public BookListTests()
+        {
+            var requests = TestServices.Resolve<IDataRequestHandler>();
+            TestServices.Call(done => requests.BeginRegisterUser("reader", "reader@school.example", "Ольга", "Смирнова", "", "secret", -1, done));
+            Assert.Null(TestServices.Call(done => requests.BeginAuthentification("reader", "secret", done)));
+            StartIndexing();
+        }
+
+        private static void StartIndexing()
+        {
+            var indexation = TestServices.Resolve<IBooksIndexationService>();
+            var done = new ManualResetEventSlim();
+            using (indexation.EventsObservable.Where(e => e.State == BooksIndexationServiceStates.idle).Subscribe(_ => done.Set()))
+            {
+                indexation.Start();
+                Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
+            }
+        }
+
+        private string StoredBookPath(string courseId) => Path.Combine(Storage.GetSectionPath(FileSystemCacheSection.bookStorage, ""), courseId + ".entry");
+
+        /// <summary>
+        /// Downloads through the program's downloader and waits for the event that ends it.
+        /// </summary>
+        private BookDownloaderServiceEventArgs Download(string courseId, Action<BookDownloaderServiceEventArgs> onProgress = null)
+        {
+            var downloader = TestServices.Resolve<IBookDownloaderService>();
+            BookDownloaderServiceEventArgs end = null;
+            var done = new ManualResetEventSlim();
+            using (downloader.EventsObservable.Subscribe(e =>
+            {
+                if (e.Type == BookDownloaderServiceEventTypeEnum.onProgress) onProgress?.Invoke(e);
+                if (e.Type == BookDownloaderServiceEventTypeEnum.onError || e.State == BookDownloaderServiceStatesEnum.finished)
+                {
+                    end = e;
+                    done.Set();
+                }
+            }))
+            {
+                downloader.StartBookDownload(courseId);
+                Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
+            }
+            Assert.True(SpinWait.SpinUntil(() => !downloader.IsServiceRunning, 10000));
+            return end;
+        }
+
+        /// <summary>
+        /// The shelf page lists the catalogue with covers; its search narrows the list and an empty
+        /// search brings it back.
+        /// </summary>
+        [Fact]
+        public void ShelfPageShowsCatalogueWithCoversAndSearches()
+        {
+            TestServices.WithMainForm((webView, uiHandler) =>
+            {
+                Func<string, System.Windows.Forms.HtmlElement> item = courseId => webView.GetElementById("bookitem-" + courseId);
+                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) != null && item(SecondCourseId) != null));
+                Assert.True(TestServices.WaitFor(() => item(SecondCourseId).GetElementsByTagName("image")[0].GetAttribute("src").StartsWith("data:image/jpeg;base64,")));
+
+                webView.GetElementById("search").SetAttribute("value", "пословицы");
+                webView.GetElementById("btn-search").RaiseEvent("onclick");
+                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) == null && item(SecondCourseId) != null));
+
+                webView.GetElementById("search").SetAttribute("value", "");
+                webView.GetElementById("btn-search").RaiseEvent("onclick");
+                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) != null && item(SecondCourseId) != null));
+            });
+        }
+
+        [Fact]
+        public void DownloadLandsAsStoredBookAndCancelLeavesResumablePartialFile()
+        {
+            File.Delete(StoredBookPath(SecondCourseId));
+            var downloader = TestServices.Resolve<IBookDownloaderService>();
+            var partialPath = Path.Combine(Storage.GetSectionPath(FileSystemCacheSection.bookStorage, ""), "~" + SecondCourseId + ".tempdownload");
+
+            var boxes = new List<string>();
+            System.Windows.Forms.Timer closer = null;
+            TestServices.OnUiThread(() => closer = TestServices.CloseMessageBoxes(boxes));
+            var cancelled = Download(SecondCourseId, e => { if (e.CurrentBytes > 0) downloader.Stop(); });
+            TestServices.OnUiThread(() => closer.Stop());
+            Assert.IsType<IxveTec.BookDownloadingTerminatedException>(cancelled.Exception);
+            var partialLength = new FileInfo(partialPath).Length;
+
+            var finished = Download(SecondCourseId);
+            Assert.Equal(BookDownloaderServiceStatesEnum.finished, finished.State);
+            Assert.False(File.Exists(partialPath));
+            var archiveLength = new FileInfo(StoredBookPath(SecondCourseId)).Length;
+            Assert.InRange(partialLength, 1, archiveLength - 1);
+
+            StartIndexing();
+            var row = Index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem).Single(x => x.BookFileName == SecondCourseId + ".entry");
+            Assert.Equal("Загадки и пословицы", row.Title);
+        }
+
+        private void StoreSecondBook()
+        {
+            if (!File.Exists(StoredBookPath(SecondCourseId)))
+            {
+                Download(SecondCourseId);
+                StartIndexing();
+            }
+        }
+
+        [Fact]
+        public void DeleteRemovesFileAndRow()
+        {
+            StoreSecondBook();
+            var repository = TestServices.Resolve<IBookshelfRepository>();
+
+            var removed = repository.RemoveByCourseId(SecondCourseId).Wait();
+
+            Assert.Equal(SecondCourseId, removed.CourseId);
+            Assert.False(File.Exists(StoredBookPath(SecondCourseId)));
+            Assert.DoesNotContain(Index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem), x => x.CourseId == SecondCourseId);
+            Assert.False(repository.Find(new BookshelfRepositorySearchQuery(), true).Wait().Single(x => x.CourseId == SecondCourseId).IsInBookStorage);
+        }
+
+        [Fact]
+        public void ListPutsStoredBooksFirstAndMarksBriefcase()
+        {
+            StoreSecondBook();
+            var repository = TestServices.Resolve<IBookshelfRepository>();
+            var list = repository.Find(new BookshelfRepositorySearchQuery(), true).Wait();
+            var stored = list.First(x => x.CourseId == SecondCourseId);
+            Assert.True(stored.IsInBookStorage);
+            Assert.Equal(0, list.IndexOf(stored));
+
+            var useCase = TestServices.Resolve<SetToBriefcaseUseCase>();
+            var marked = new ManualResetEventSlim();
+            useCase.Execute(new SetToBriefcaseUseCase.Params { CourseId = SecondCourseId, Title = stored.Name, Enabled = true }, _ => { }, marked.Set);
+            Assert.True(marked.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(repository.Find(new BookshelfRepositorySearchQuery(), true).Wait().Single(x => x.CourseId == SecondCourseId).IsInFavorites);
+
+            var query = new BookshelfRepositorySearchQuery { TextQuery = "ЗАГАДКИ" };
+            Assert.Equal(new[] { SecondCourseId }, repository.Find(query, true).Wait().Select(x => x.CourseId));
+        }
+
+        [Fact]
+        public void AddedBookFilesAreCopiedAndIndexed()
+        {
+            var source = Path.Combine(Path.GetTempPath(), "added-" + Guid.NewGuid().ToString("N") + ".zip");
+            TestServices.MakeSampleBook(source);
+            var notBook = Path.ChangeExtension(source, ".txt");
+            File.WriteAllText(notBook, "не книга");
+            var done = new ManualResetEventSlim();
+            var indexation = TestServices.Resolve<IBooksIndexationService>();
+            using (indexation.EventsObservable.Where(e => e.State == BooksIndexationServiceStates.idle).Subscribe(_ => done.Set()))
+            {
+                Assert.Null(TestServices.Call(callback => BookStorageHelper.BeginCopyContentIntoStorage(
+                    TestServices.Resolve<IWinAppConfiguration>().AppDocumentsDir, new[] { source, notBook }, callback)));
+                Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
+            }
+
+            var rows = Index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem);
+            Assert.Contains(rows, x => x.BookFileName == Path.GetFileName(source) && x.CourseId == SampleCourseId);
+            Assert.DoesNotContain(rows, x => x.BookFileName == Path.GetFileName(notBook));
+            var copy = Path.Combine(Storage.GetSectionPath(FileSystemCacheSection.bookStorage, ""), Path.GetFileName(source));
+            Assert.True(File.Exists(copy));
+            File.Delete(copy);
+            File.Delete(Path.ChangeExtension(copy, ".txt"));
+            StartIndexing();
+        }
+    }
+}
