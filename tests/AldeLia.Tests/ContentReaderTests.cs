@@ -40,7 +40,7 @@ namespace AldeLia.Tests
         [Fact]
         public void OpeningBookGivesSpineTitleAndNavigation()
         {
-            Assert.Equal(4, Reader.SpineItemsCount);
+            Assert.Equal(5, Reader.SpineItemsCount);
             Assert.Equal("Родная природа", Reader.CurrentBookName);
 
             Reader.CurrentSpinePosition = 0;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using TinyIoC;
 
@@ -5,8 +6,13 @@ namespace AldeLia.UI.Controllers
 {
     public abstract class BasicUiController
     {
+        /// <summary>
+        /// The local path of a file URL in the platform's own form ("C:\..." on Windows, "/home/..."
+        /// under Mono on Linux, where the plain text replacement gives no usable path).
+        /// </summary>
         public string GetFileNameFromUrl(string url)
         {
+            if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && uri.IsFile) return uri.LocalPath;
             return url.Replace("file:///", "").Replace("/", "\\");
         }
 
