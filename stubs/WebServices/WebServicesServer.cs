@@ -57,6 +57,8 @@ namespace WebServices
         private readonly object Sync = new object();
         private readonly List<Book> Books = new List<Book>();
         private readonly HashSet<string> ActivationCodes = new HashSet<string>();
+        private readonly Dictionary<string, JObject> PublishedVersions = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, byte[]> UpdateFiles = new Dictionary<string, byte[]>();
         private State Data = new State();
         private TcpListener Listener;
 
@@ -132,6 +134,18 @@ namespace WebServices
         public void AddPurchasedCourse(string login, string courseId)
         {
             lock (Sync) Data.Users.First(x => x.Login == login).PurchasedCourses.Add(courseId);
+        }
+
+        /// <summary>
+        /// A new version of a product in news/get, with its installer at /updates/{fileName}.
+        /// </summary>
+        public void PublishAppVersion(string productId, string version, string fileName, byte[] installer)
+        {
+            lock (Sync)
+            {
+                PublishedVersions[productId] = JObject.FromObject(new { Id = productId, Version = version, DownloadPath = $"http://{APP_SERVICE_HOST}/updates/{fileName}" });
+                UpdateFiles[fileName] = installer;
+            }
         }
 
         public User FindUser(string login)
@@ -311,7 +325,13 @@ namespace WebServices
                 SaveState();
                 return V1(Data.LastCustomerId);
             }
-            if (path == "/api/v1/news/get") return new Response { Body = File.ReadAllBytes(Path.Combine(DataDir, "data", "news.json")) };
+            if (path == "/api/v1/news/get") return News();
+            if (path.StartsWith("/updates/"))
+            {
+                return UpdateFiles.TryGetValue(path.Substring(9), out byte[] installer)
+                    ? new Response { ContentType = "application/octet-stream", Body = installer }
+                    : new Response { Status = 404 };
+            }
             if (path == "/api/v1/book/cover/get")
             {
                 var book = Books.FirstOrDefault(x => x.CourseId == request.Query("courseId"));
@@ -333,6 +353,17 @@ namespace WebServices
                     return Response.Json(new { data = Books.Select(BookItem), errors = new object[0], meta = (object)null });
             }
             return new Response { Status = 404 };
+        }
+
+        /// <summary>
+        /// data/news.json with the versions published since the start in place of their products' entries.
+        /// </summary>
+        private Response News()
+        {
+            var news = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "data", "news.json")));
+            var versions = ((JArray)news["CurrentAppVersions"]).Where(x => !PublishedVersions.ContainsKey((string)x["Id"])).Concat(PublishedVersions.Values);
+            news["CurrentAppVersions"] = new JArray(versions);
+            return new Response { Body = Encoding.UTF8.GetBytes(news.ToString()) };
         }
 
         private Response Login(string login, string password)

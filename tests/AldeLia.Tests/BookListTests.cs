@@ -33,21 +33,8 @@ namespace AldeLia.Tests
         /// </summary>
         public BookListTests()
         {
-            var requests = TestServices.Resolve<IDataRequestHandler>();
-            TestServices.Call(done => requests.BeginRegisterUser("reader", "reader@school.example", "Ольга", "Смирнова", "", "secret", -1, done));
-            Assert.Null(TestServices.Call(done => requests.BeginAuthentification("reader", "secret", done)));
-            StartIndexing();
-        }
-
-        private static void StartIndexing()
-        {
-            var indexation = TestServices.Resolve<IBooksIndexationService>();
-            var done = new ManualResetEventSlim();
-            using (indexation.EventsObservable.Where(e => e.State == BooksIndexationServiceStates.idle).Subscribe(_ => done.Set()))
-            {
-                indexation.Start();
-                Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
-            }
+            TestServices.SignIn("reader");
+            TestServices.StartIndexing();
         }
 
         private string StoredBookPath(string courseId) => Path.Combine(Storage.GetSectionPath(FileSystemCacheSection.bookStorage, ""), courseId + ".entry");
@@ -121,7 +108,7 @@ namespace AldeLia.Tests
             var archiveLength = new FileInfo(StoredBookPath(SecondCourseId)).Length;
             Assert.InRange(partialLength, 1, archiveLength - 1);
 
-            StartIndexing();
+            TestServices.StartIndexing();
             var row = Index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem).Single(x => x.BookFileName == SecondCourseId + ".entry");
             Assert.Equal("Загадки и пословицы", row.Title);
         }
@@ -131,7 +118,7 @@ namespace AldeLia.Tests
             if (!File.Exists(StoredBookPath(SecondCourseId)))
             {
                 Download(SecondCourseId);
-                StartIndexing();
+                TestServices.StartIndexing();
             }
         }
 
@@ -192,7 +179,7 @@ namespace AldeLia.Tests
             Assert.True(File.Exists(copy));
             File.Delete(copy);
             File.Delete(Path.ChangeExtension(copy, ".txt"));
-            StartIndexing();
+            TestServices.StartIndexing();
         }
     }
 }

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace AldeLia.Tests
 {
-    public class ContentReaderTests
+    public class ContentReaderTests : IDisposable
     {
         private const string CourseId = "3f1c9a52-7d4e-4b8a-9c61-2a5e8f0d1b01";
 
@@ -33,8 +33,21 @@ namespace AldeLia.Tests
                 TestServices.Resolve<IBookStorageIndexer>().IndexFileStorageBooksAsync(CancellationToken.None, null, false).Wait();
             }
             TestServices.Resolve<IAccountManager>().CurrentUser = new UserModel { Id = "user-1", Email = "reader@school.example", UserLogin = "reader" };
-            Reader.OnNavigate = url => NavigatedTo = url;
+            Reader.OnNavigate += OnNavigate;
             Reader.PrepareContent(new PrepareContentData { CourseId = CourseId });
+        }
+
+        private void OnNavigate(string url)
+        {
+            NavigatedTo = url;
+        }
+
+        /// <summary>
+        /// The handler is the program's one instance: the reader screen keeps its own subscriber.
+        /// </summary>
+        public void Dispose()
+        {
+            Reader.OnNavigate -= OnNavigate;
         }
 
         [Fact]
@@ -147,9 +160,11 @@ namespace AldeLia.Tests
         public void TaskResultAndPageViewAreQueuedAsStatistics()
         {
             var page = new ContentReaderPageViewDataModel();
-            Reader.OnInitializeContentData = model => page = model;
+            Action<ContentReaderPageViewDataModel> onPageData = model => page = model;
+            Reader.OnInitializeContentData += onPageData;
             Reader.CurrentSpinePosition = 2;
             Reader.OnDocumentReadyEvent(new Uri(NavigatedTo).AbsoluteUri);
+            Reader.OnInitializeContentData -= onPageData;
             Assert.Equal("page2", page.EpubId);
 
             Reader.SubmitContentTaskResult("task-5", "80", true);

@@ -13,7 +13,9 @@ using AldeLia.App;
 using AldeLia.Handlers;
 using AldeLia.Handlers.UiHandler;
 using AldeLia.Services;
+using IxveTec.Handlers;
 using IxveTec.Services.Background;
+using System.Reactive.Linq;
 using TinyIoC;
 using WebServices;
 using Xunit;
@@ -113,19 +115,20 @@ namespace AldeLia.Tests
         }
 
         /// <summary>
-        /// On the UI thread: answers OK to every message box the program shows and keeps its caption
-        /// and text ("Ошибка: ..."), until the returned timer is stopped.
+        /// On the UI thread: answers every message box and dialog the program shows (OK unless told
+        /// otherwise) and keeps its caption and text ("Ошибка: ..."), until the returned timer is stopped.
         /// </summary>
-        public static System.Windows.Forms.Timer CloseMessageBoxes(List<string> shown)
+        public static System.Windows.Forms.Timer CloseMessageBoxes(List<string> shown, DialogResult answer = DialogResult.OK)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (sender, e) =>
             {
-                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
-                    var text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
+                    var text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box)
+                        ?? (box as AldeLia.Forms.BookLicenseExpiredForm)?.lbText.Text;
                     shown.Add(box.Text + ": " + text);
-                    box.DialogResult = DialogResult.OK;
+                    box.DialogResult = answer;
                 }
             };
             timer.Start();
@@ -134,7 +137,8 @@ namespace AldeLia.Tests
 
         /// <summary>
         /// Runs body on the UI thread with the program's main window shown, as Program.Main shows
-        /// it; afterwards the indexing it started has ended and its statistics sender is stopped.
+        /// it; afterwards the indexing it started has ended, the window is closed (leaving its
+        /// screen) and its statistics sender is stopped.
         /// </summary>
         public static void WithMainForm(Action<IWebViewHandler, IUiHandler> body)
         {
@@ -150,10 +154,38 @@ namespace AldeLia.Tests
                     finally
                     {
                         WaitFor(() => !Resolve<IBooksIndexationService>().IsServiceRunning);
+                        form.Close();
                         Resolve<IStatisticsDispatcherService>().Stop();
                     }
                 }
             });
+        }
+
+        /// <summary>
+        /// Registers the user with the stand-in (once) and signs in through the program.
+        /// </summary>
+        public static void SignIn(string login)
+        {
+            var requests = Resolve<IDataRequestHandler>();
+            if (WebServices.FindUser(login) == null)
+            {
+                Assert.Null(Call(done => requests.BeginRegisterUser(login, login + "@school.example", "Ольга", "Смирнова", "", "secret", -1, done)));
+            }
+            Assert.Null(Call(done => requests.BeginAuthentification(login, "secret", done)));
+        }
+
+        /// <summary>
+        /// Indexes the catalogue and the stored books, as the program does, and waits for the end.
+        /// </summary>
+        public static void StartIndexing()
+        {
+            var indexation = Resolve<IBooksIndexationService>();
+            var done = new ManualResetEventSlim();
+            using (indexation.EventsObservable.Where(e => e.State == BooksIndexationServiceStates.idle).Subscribe(_ => done.Set()))
+            {
+                indexation.Start();
+                Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
+            }
         }
 
         public static T Resolve<T>() where T : class

@@ -493,10 +493,10 @@ namespace IxveTec.Handlers
             }
         }
 
-        // выполнить предварительные операции с поиском и инициализацией поиска
+        // выполнить предварительные операции с поиском и инициализацией поиска; the result index
+        // within the page is kept by the page's script, so only the text matters here
         public void SetSearchParams(int index, string text)
         {
-            if (index >= 0 && index < SpinePaths.Count) _currentSpinePosition = index;
             SetSearchParams(text);
         }
 

@@ -145,6 +145,8 @@ namespace AldeLia.UI.Controllers.BookList
         {
             LoadPicturesInterractor?.Dispose();
             Disposables.Dispose();
+            // A list query cut off here never completes, so the next visit must be free to ask again.
+            _IsWaitingForRepository = false;
         }
 
         #region BrowserDocument API
