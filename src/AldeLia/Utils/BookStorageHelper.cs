@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
-using System.Threading.Tasks;
 using IxveTec.Providers;
 using IxveTec.Services.Background;
 using TinyIoC;
@@ -17,8 +15,7 @@ namespace AldeLia.Utils
         /// </summary>
         public static void BeginCopyContentIntoStorage(string targetDir, string[] files, Action<Exception> onComplete)
         {
-            var context = SynchronizationContext.Current;
-            Task.Run(() =>
+            PrepareContentHelper.RunThenReport(() =>
             {
                 var storageDir = Path.Combine(targetDir, FileSystemStorage.DIR_BOOK_STORAGE);
                 Directory.CreateDirectory(storageDir);
@@ -27,12 +24,7 @@ namespace AldeLia.Utils
                     File.Copy(file, Path.Combine(storageDir, Path.GetFileName(file)), true);
                 }
                 TinyIoCContainer.Current.Resolve<IBooksIndexationService>().Start();
-            }).ContinueWith(task =>
-            {
-                var error = task.Exception?.GetBaseException();
-                SendOrPostCallback complete = _ => onComplete?.Invoke(error);
-                if (context != null) context.Post(complete, null); else complete(null);
-            });
+            }, onComplete);
         }
     }
 }

@@ -39,8 +39,17 @@ namespace AldeLia.Utils
 
         private static void Start(IContentReaderHandler reader, PrepareContentData data, Action<Exception> onComplete)
         {
+            RunThenReport(() => reader.PrepareContent(data), onComplete);
+        }
+
+        /// <summary>
+        /// Runs the work off the calling thread, then reports its exception (or null) on the
+        /// calling thread's context, where the screens expect their callbacks.
+        /// </summary>
+        internal static void RunThenReport(Action work, Action<Exception> onComplete)
+        {
             var context = SynchronizationContext.Current;
-            Task.Run(() => reader.PrepareContent(data)).ContinueWith(task =>
+            Task.Run(work).ContinueWith(task =>
             {
                 var error = task.Exception?.GetBaseException();
                 SendOrPostCallback complete = _ => onComplete?.Invoke(error);
