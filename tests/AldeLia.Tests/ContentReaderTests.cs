@@ -108,6 +108,29 @@ namespace AldeLia.Tests
             Assert.Empty(TestServices.Resolve<IBookStorage>().GetBookmarksList(CourseId, "user-1"));
         }
 
+        /// <summary>
+        /// A diary task opens its page when the reader screen restores the state, and the page is
+        /// asked to scroll to the task once.
+        /// </summary>
+        [Fact]
+        public void TaskOpensItsPageAndScrollsToTask()
+        {
+            Reader.CurrentSpinePosition = 1;
+            Reader.SaveState();
+            string scrolledTo = null;
+            Action<string> onScroll = id => scrolledTo = id;
+            Reader.OnScrollToDataTestLink += onScroll;
+
+            Reader.PrepareContent(new PrepareContentData { CourseId = CourseId, ContentFileId = "OEBPS/page4.xhtml", TargetDataTestId = "task-seasons" });
+            Reader.RestoreState();
+            Reader.OnDocumentReadyEvent(new Uri(Reader.CurrentContentPath).AbsoluteUri);
+            Reader.OnScrollToDataTestLink -= onScroll;
+
+            Assert.Equal(4, Reader.CurrentSpinePosition);
+            Assert.EndsWith("page4.xhtml", Reader.CurrentContentPath);
+            Assert.Equal("task-seasons", scrolledTo);
+        }
+
         private bool Search(string text, TextSearchDirection direction)
         {
             bool? result = null;

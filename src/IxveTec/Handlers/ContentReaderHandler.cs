@@ -194,11 +194,15 @@ namespace IxveTec.Handlers
             {
                 index = CurrentBook.GetSpineIndexByItemId(data.EpubId);
             }
+            // Kept as the book's last page, since the reader screen restores the state when it opens.
             if (index >= 0 && index < SpinePaths.Count)
             {
-                _currentSpinePosition = index;
-                CurrentContentPath = SpinePaths[index];
-                CurrentVerticalScroll = 0;
+                var bookExtra = GetOrCreateBookExtra();
+                bookExtra.LastPage = SpinePaths[index];
+                bookExtra.LastPageIndex = index;
+                bookExtra.VerticallScroll = 0;
+                BookStorage.StoreBookExtra(bookExtra);
+                RestoreState();
             }
             _targetDataTestId = data.TargetDataTestId;
         }
