@@ -8,6 +8,7 @@ using AldeLia.Configuration;
 using AldeLia.Handlers;
 using AldeLia.Services;
 using AldeLia.Utils;
+using IxveTec.Database;
 using IxveTec.Handlers;
 using IxveTec.Interactors.Briefcase;
 using IxveTec.Models.Data.Queries;
@@ -66,7 +67,7 @@ namespace AldeLia.Tests
 
         /// <summary>
         /// The shelf page lists the catalogue with covers; its search narrows the list and an empty
-        /// search brings it back.
+        /// search brings it back, also after a failed query.
         /// </summary>
         [Fact]
         public void ShelfPageShowsCatalogueWithCoversAndSearches()
@@ -74,16 +75,29 @@ namespace AldeLia.Tests
             TestServices.WithMainForm((webView, uiHandler) =>
             {
                 Func<string, System.Windows.Forms.HtmlElement> item = courseId => webView.GetElementById("bookitem-" + courseId);
-                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) != null && item(SecondCourseId) != null));
+                // A search is sent once the last list query has ended ("Загрузка…" hidden): the
+                // controller drops a request made while one runs.
+                Func<bool> idle = () => webView.GetElementById("loading").Style.Contains("none");
+                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) != null && item(SecondCourseId) != null && idle()));
                 Assert.True(TestServices.WaitFor(() => item(SecondCourseId).GetElementsByTagName("image")[0].GetAttribute("src").StartsWith("data:image/jpeg;base64,")));
+
+                // A query that fails (the index database locked) ends the wait like one that answers.
+                using (var locked = TestServices.Resolve<IAppBookStorageIndexDatabaseProvider>().GetConnection())
+                {
+                    locked.Execute("BEGIN EXCLUSIVE");
+                    webView.GetElementById("search").SetAttribute("value", "загадки");
+                    webView.GetElementById("btn-search").RaiseEvent("onclick");
+                    Assert.True(TestServices.WaitFor(idle));
+                }
+                Assert.NotNull(item(SampleCourseId));
 
                 webView.GetElementById("search").SetAttribute("value", "пословицы");
                 webView.GetElementById("btn-search").RaiseEvent("onclick");
-                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) == null && item(SecondCourseId) != null));
+                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) == null && item(SecondCourseId) != null && idle()));
 
                 webView.GetElementById("search").SetAttribute("value", "");
                 webView.GetElementById("btn-search").RaiseEvent("onclick");
-                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) != null && item(SecondCourseId) != null));
+                Assert.True(TestServices.WaitFor(() => item(SampleCourseId) != null && item(SecondCourseId) != null && idle()));
             });
         }
 
@@ -122,18 +136,34 @@ namespace AldeLia.Tests
             }
         }
 
+        /// <summary>
+        /// More → "Удалить книгу", a click on the stored book and "OK" delete its file and index
+        /// row; the mode ends with that click, so the next click downloads the book again.
+        /// </summary>
         [Fact]
-        public void DeleteRemovesFileAndRow()
+        public void DeleteModeRemovesTheClickedBookOnce()
         {
             StoreSecondBook();
-            var repository = TestServices.Resolve<IBookshelfRepository>();
+            TestServices.WithMainForm((webView, uiHandler) =>
+            {
+                Func<string> state = () => webView.GetElementById("bookitem-" + SecondCourseId)?.GetAttribute("data-state");
+                Func<bool> idle = () => webView.GetElementById("loading").Style.Contains("none");
+                Action click = () => webView.GetElementById("bookitem-" + SecondCourseId).GetElementsByTagName("div")[0].RaiseEvent("onclick");
+                Assert.True(TestServices.WaitFor(() => state() == "localFile" && idle()));
+                var boxes = new List<string>();
+                var closer = TestServices.CloseMessageBoxes(boxes);
 
-            var removed = repository.RemoveByCourseId(SecondCourseId).Wait();
+                TestServices.Resolve<IAppMenu>().OnMoreMenuAction("MMI_BOOKSHELF_ON_MENU_DELETE_BOOK_CLICK");
+                click();
+                Assert.True(TestServices.WaitFor(() => state() == "readyToDownload" && idle()));
+                Assert.False(File.Exists(StoredBookPath(SecondCourseId)));
+                Assert.DoesNotContain(Index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem), x => x.CourseId == SecondCourseId);
 
-            Assert.Equal(SecondCourseId, removed.CourseId);
-            Assert.False(File.Exists(StoredBookPath(SecondCourseId)));
-            Assert.DoesNotContain(Index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem), x => x.CourseId == SecondCourseId);
-            Assert.False(repository.Find(new BookshelfRepositorySearchQuery(), true).Wait().Single(x => x.CourseId == SecondCourseId).IsInBookStorage);
+                click();
+                Assert.True(TestServices.WaitFor(() => state() == "localFile" && idle(), 20));
+                closer.Stop();
+                Assert.Single(boxes);
+            });
         }
 
         [Fact]

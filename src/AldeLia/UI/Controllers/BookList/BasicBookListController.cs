@@ -273,8 +273,8 @@ namespace AldeLia.UI.Controllers.BookList
 
         private void UpdateRefreshWidgetState()
         {
-            var isProcessing = IsWaitingForRepository || IsWaitingForIndexResponse;
-            SetLoadingIndicatorVisible(isProcessing);
+            // Decided on the UI thread, so the last page call shows the flags' last state.
+            Listener.UiThread = () => SetLoadingIndicatorVisible(IsWaitingForRepository || IsWaitingForIndexResponse);
         }
 
         private void UpdateSnackbarState()
@@ -303,9 +303,12 @@ namespace AldeLia.UI.Controllers.BookList
 
             IsWaitingForRepository = true;
 
-            // The waiting flag is cleared only on completion; an error skips that handler, so the
-            // flag stays set.
-            var disposable = BookshelfRepo.Find(query, true).Subscribe(OnBooksListRequestSuccess, OnBooksListRequestError, OnBooksListRequestCompleted);
+            // The answer comes on a pool thread; it is handled on the UI thread, where the cover
+            // callbacks touch the same list. An error clears the waiting flag as completion does.
+            var disposable = BookshelfRepo.Find(query, true).Subscribe(
+                list => Listener.UiThread = () => OnBooksListRequestSuccess(list),
+                error => Listener.UiThread = () => OnBooksListRequestError(error),
+                () => Listener.UiThread = OnBooksListRequestCompleted);
             Disposables.Add(disposable);
         }
 
@@ -473,7 +476,7 @@ namespace AldeLia.UI.Controllers.BookList
 
         private void OnBooksListRequestError(Exception exception)
         {
-
+            IsWaitingForRepository = false;
         }
 
         private void OnBooksListRequestCompleted()
@@ -492,19 +495,19 @@ namespace AldeLia.UI.Controllers.BookList
             if (result.ImageBytes == null)
                 return;
 
-            if (BookListCoverMap.ContainsKey(result.CourseId))
-            {
-                BookListCoverMap[result.CourseId] = true;
-            }
-
             var baseText = Base64Helper.GetBase64ForJpegImage(result.ImageBytes);
 
 
 
-            // The cover element is updated on the UI thread because the callback may arrive on
-            // another thread.
+            // The cover map and element are updated on the UI thread because the callback may
+            // arrive on another thread.
             Listener.UiThread = () =>
             {
+                if (BookListCoverMap.ContainsKey(result.CourseId))
+                {
+                    BookListCoverMap[result.CourseId] = true;
+                }
+
                 FindBookListItemCoverHtmlElement(result.CourseId)?.SetAttribute(IMAGE_SRC_ATTRIBUTE, baseText);
             };
 
