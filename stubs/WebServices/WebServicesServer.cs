@@ -4,9 +4,10 @@
 // program calls, from the data in its folder (books/, data/): registration stores the user, login
 // checks the password and issues a token, user/get answers for that token (401 otherwise), the
 // bookshelf lists the books of books/ with their archives (Range answered with 206) and covers,
-// statistics calls are recorded, the diary and news come from data/. Nothing is bought: user/get
-// lists no purchased courses and every activation code is refused, unless a test's own call
-// (AddPurchasedCourse, AddActivationCode) says otherwise.
+// statistics calls are recorded, the diary of the class asked and the news come from data/, an
+// update installer from data/updates/ or a test's PublishAppVersion. Nothing is bought: user/get
+// lists no purchased courses, whatever the state file or data/ hold, and every activation code is
+// refused unless a test's own call (AddActivationCode) says otherwise.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +35,6 @@ namespace WebServices
         {
             public string Id, Login, Password, Name, Surname, Patronymic, Email;
             public int? CustomerId;
-            public List<string> PurchasedCourses = new List<string>();
         }
 
         private class State
@@ -131,13 +131,9 @@ namespace WebServices
             lock (Sync) ActivationCodes.Add(code);
         }
 
-        public void AddPurchasedCourse(string login, string courseId)
-        {
-            lock (Sync) Data.Users.First(x => x.Login == login).PurchasedCourses.Add(courseId);
-        }
-
         /// <summary>
-        /// A new version of a product in news/get, with its installer at /updates/{fileName}.
+        /// A new version of a product in news/get, with its installer at /updates/{fileName}
+        /// (otherwise served from data/updates/).
         /// </summary>
         public void PublishAppVersion(string productId, string version, string fileName, byte[] installer)
         {
@@ -328,7 +324,9 @@ namespace WebServices
             if (path == "/api/v1/news/get") return News();
             if (path.StartsWith("/updates/"))
             {
-                return UpdateFiles.TryGetValue(path.Substring(9), out byte[] installer)
+                var dataFile = Path.Combine(DataDir, "data", "updates", path.Substring(9));
+                if (!UpdateFiles.TryGetValue(path.Substring(9), out byte[] installer) && File.Exists(dataFile)) installer = File.ReadAllBytes(dataFile);
+                return installer != null
                     ? new Response { ContentType = "application/octet-stream", Body = installer }
                     : new Response { Status = 404 };
             }
@@ -402,7 +400,7 @@ namespace WebServices
         }
 
         /// <summary>
-        /// Every user is in the sample school's class (data/school.json); the courses are the ones bought.
+        /// Every user is in the sample school's class (data/school.json); no course is bought.
         /// </summary>
         private object Profile(User user)
         {
@@ -420,7 +418,7 @@ namespace WebServices
                 role = 0,
                 schools = school["schools"],
                 classes = school["classes"],
-                courses = Books.Where(x => user.PurchasedCourses.Contains(x.CourseId)).Select(BookItem)
+                courses = new object[0]
             };
         }
 
@@ -469,11 +467,14 @@ namespace WebServices
         }
 
         /// <summary>
-        /// data/diary.json, with the name of the user the e-mail belongs to.
+        /// The lessons of data/diary.json of the class asked (cid), with the name of the user the
+        /// e-mail belongs to.
         /// </summary>
         private Response Diary(Request request)
         {
             var diary = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "data", "diary.json")));
+            var lessons = ((JArray)diary["data"]).Select(day => new JArray(day.Where(lesson => (string)lesson["cid"] == request.Query("cid"))));
+            diary["data"] = new JArray(lessons.Where(day => day.Count > 0));
             User user;
             lock (Sync) user = Data.Users.FirstOrDefault(x => x.Email == request.Query("email"));
             diary["username"] = user == null ? "" : $"{user.Surname} {user.Name}";
