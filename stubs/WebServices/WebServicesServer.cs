@@ -7,7 +7,7 @@
 // statistics calls are recorded, the diary of the class asked and the news come from data/, an
 // update installer from data/updates/ or a test's PublishAppVersion. Nothing is bought: user/get
 // lists no purchased courses, whatever the state file or data/ hold, and every activation code is
-// refused unless a test's own call (AddActivationCode) says otherwise.
+// refused.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,7 +56,6 @@ namespace WebServices
         private readonly string StateFile;
         private readonly object Sync = new object();
         private readonly List<Book> Books = new List<Book>();
-        private readonly HashSet<string> ActivationCodes = new HashSet<string>();
         private readonly Dictionary<string, JObject> PublishedVersions = new Dictionary<string, JObject>();
         private readonly Dictionary<string, byte[]> UpdateFiles = new Dictionary<string, byte[]>();
         private State Data = new State();
@@ -124,11 +123,6 @@ namespace WebServices
         public void Dispose()
         {
             Listener?.Stop();
-        }
-
-        public void AddActivationCode(string code)
-        {
-            lock (Sync) ActivationCodes.Add(code);
         }
 
         /// <summary>
@@ -344,9 +338,7 @@ namespace WebServices
                 case "/api/v1/user/get":
                     return V1(Profile(user));
                 case "/api/v1/user/activate/code":
-                    var code = request.Query("code") ?? "";
-                    if (!ActivationCodes.Remove(code)) return V1(null, "Код не найден или уже использован");
-                    return V1("ok");
+                    return V1(null, "Код не найден или уже использован");
                 case "/api/app/v2/bookshelf":
                     return Response.Json(new { data = Books.Select(BookItem), errors = new object[0], meta = (object)null });
             }

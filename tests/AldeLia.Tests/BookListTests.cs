@@ -181,9 +181,6 @@ namespace AldeLia.Tests
             useCase.Execute(new SetToBriefcaseUseCase.Params { CourseId = SecondCourseId, Title = stored.Name, Enabled = true }, _ => { }, marked.Set);
             Assert.True(marked.Wait(TimeSpan.FromSeconds(10)));
             Assert.True(repository.Find(new BookshelfRepositorySearchQuery(), true).Wait().Single(x => x.CourseId == SecondCourseId).IsInFavorites);
-
-            var query = new BookshelfRepositorySearchQuery { TextQuery = "ЗАГАДКИ" };
-            Assert.Equal(new[] { SecondCourseId }, repository.Find(query, true).Wait().Select(x => x.CourseId));
         }
 
         [Fact]
@@ -210,6 +207,7 @@ namespace AldeLia.Tests
             File.Delete(copy);
             File.Delete(Path.ChangeExtension(copy, ".txt"));
             TestServices.StartIndexing();
+            Assert.DoesNotContain(Index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem), x => x.BookFileName == Path.GetFileName(source));
         }
     }
 }

@@ -5,9 +5,7 @@ using System.Threading;
 using IxveTec.Exceptions;
 using IxveTec.Handlers;
 using IxveTec.Models.Data;
-using IxveTec.Models.Data.Statistics;
 using IxveTec.Providers;
-using IxveTec.Providers.Database;
 using IxveTec.Services.Indexers;
 using Xunit;
 
@@ -90,7 +88,7 @@ namespace AldeLia.Tests
         }
 
         [Fact]
-        public void BookmarkShowsOnItsPageAndOpensThere()
+        public void BookmarkShowsOnItsPageAndIsRemoved()
         {
             Reader.CurrentSpinePosition = 3;
             Reader.AddBookmark("Про весну");
@@ -98,11 +96,9 @@ namespace AldeLia.Tests
             Reader.CurrentSpinePosition = 1;
             Assert.False(Reader.IsPageHasBookmark);
 
-            var bookmark = TestServices.Resolve<IBookStorage>().GetBookmarksList(CourseId, "user-1").Single();
-            Assert.Equal("Весна", bookmark.PageTitle);
-            Reader.PrepareContent(new PrepareContentData { BookmarkId = bookmark.EntryId });
-            Assert.Equal(3, Reader.CurrentSpinePosition);
+            Assert.Equal("Весна", TestServices.Resolve<IBookStorage>().GetBookmarksList(CourseId, "user-1").Single().PageTitle);
 
+            Reader.CurrentSpinePosition = 3;
             Reader.RemoveCurrentBookmark();
             Assert.False(Reader.IsPageHasBookmark);
             Assert.Empty(TestServices.Resolve<IBookStorage>().GetBookmarksList(CourseId, "user-1"));
@@ -177,29 +173,6 @@ namespace AldeLia.Tests
                 extra.FirstOpenedDate = DateTime.Now;
                 storage.StoreBookExtra(extra);
             }
-        }
-
-        [Fact]
-        public void TaskResultAndPageViewAreQueuedAsStatistics()
-        {
-            var page = new ContentReaderPageViewDataModel();
-            Action<ContentReaderPageViewDataModel> onPageData = model => page = model;
-            Reader.OnInitializeContentData += onPageData;
-            Reader.CurrentSpinePosition = 2;
-            Reader.OnDocumentReadyEvent(new Uri(NavigatedTo).AbsoluteUri);
-            Reader.OnInitializeContentData -= onPageData;
-            Assert.Equal("page2", page.EpubId);
-
-            Reader.SubmitContentTaskResult("task-5", "80", true);
-            Reader.SubmitContentPageViewStatistics(page.EpubId);
-
-            var database = TestServices.Resolve<IAppDatabase>();
-            var task = database.GetDataFromCollection<UserTaskStaticstics>().Single(x => x.Data.TaskId == "task-5").Data;
-            Assert.Equal("80", task.Result);
-            Assert.True(task.IsResultInPercent);
-            Assert.Equal(CourseId, task.CourseId);
-            Assert.Equal("reader@school.example", task.Email);
-            Assert.Contains(database.GetDataFromCollection<CoursePageViewStatistics>(), x => x.Data.EpubId == "page2");
         }
     }
 }

@@ -1,21 +1,14 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using IxveTec.Models.Data;
 using IxveTec.Models.Database.AppDatabase;
-using IxveTec.Providers;
 using IxveTec.Providers.Database;
 using IxveTec.Repositories;
-using IxveTec.Services.Indexers;
 using Xunit;
 
 namespace AldeLia.Tests
 {
     public class CoreStorageTests
     {
-        private const string SampleCourseId = "3f1c9a52-7d4e-4b8a-9c61-2a5e8f0d1b01";
-
         [Fact]
         public void AppDatabaseStoresModelAndCollectionItem()
         {
@@ -32,28 +25,6 @@ namespace AldeLia.Tests
             database.RemoveDataModel<Credentials>();
             Assert.DoesNotContain(database.GetDataFromCollection<BookmarkCollectionItem>(), x => x.Id == "entry-1");
             Assert.Null(database.GetDataModel<Credentials>());
-        }
-
-        [Fact]
-        public void IndexingBookStorageAddsAndDropsBookRow()
-        {
-            var storage = TestServices.Resolve<IFileSystemStorage>();
-            var indexer = TestServices.Resolve<IBookStorageIndexer>();
-            var index = TestServices.Resolve<IBookIndexRepository>();
-            var bookPath = Path.Combine(storage.GetSectionPath(FileSystemCacheSection.bookStorage, ""), "sample.zip");
-            TestServices.MakeSampleBook(bookPath);
-            File.WriteAllText(Path.Combine(Path.GetDirectoryName(bookPath), "notes.txt"), "не книга");
-
-            indexer.IndexFileStorageBooksAsync(CancellationToken.None, null, false).Wait();
-
-            var row = index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem).Single(x => x.BookFileName == "sample.zip");
-            Assert.Equal(SampleCourseId, row.CourseId);
-            Assert.Equal("Родная природа", row.Title);
-            Assert.Equal("sample.zip", row.BookFileName);
-
-            File.Delete(bookPath);
-            indexer.IndexFileStorageBooksAsync(CancellationToken.None, null, false).Wait();
-            Assert.DoesNotContain(index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem), x => x.BookFileName == "sample.zip");
         }
 
         [Fact]

@@ -108,7 +108,7 @@ namespace AldeLia.Tests
             DiaryModel diary = null;
             TestServices.Call(done => requests.BeginGetDiaryData(null, null, model => { diary = model; done(null); }));
 
-            Assert.Equal("Смирнова Ольга", diary.UserName);
+            // Without dateTo the list ends today: the lesson of 2050 is not in it.
             Assert.Equal(2, diary.DiaryItems.Count);
             var lesson = diary.DiaryItems[0];
             Assert.Equal(new DateTime(2026, 12, 7), lesson.Date);

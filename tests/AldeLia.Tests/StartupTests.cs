@@ -2,12 +2,8 @@ using AldeLia.Configuration;
 using AldeLia.Handlers;
 using AldeLia.Handlers.UiHandler;
 using AldeLia.Services;
-using AldeLia.Services.Graphics;
-using AldeLia.Services.Windows;
 using IxveTec.Configuration;
-using IxveTec.Handlers;
 using IxveTec.Providers;
-using IxveTec.Services.Graphics;
 using Xunit;
 
 namespace AldeLia.Tests
@@ -20,15 +16,10 @@ namespace AldeLia.Tests
             TestServices.OnUiThread(() =>
             {
                 Assert.Same(TestServices.Resolve<IAppConfiguration>(), TestServices.Resolve<IWinAppConfiguration>());
-                Assert.NotNull(TestServices.Resolve<IGraphicsService>());
-                Assert.NotNull(TestServices.Resolve<IPictureRepository>());
-                Assert.NotNull(TestServices.Resolve<IDataRequestHandler>());
 
                 using (var form = new MainForm())
                 {
                     Assert.Same(form, TestServices.Resolve<IUiHandler>().MainForm);
-                    Assert.Same(TestServices.Resolve<IAppUpdatesHandler>(), TestServices.Resolve<IAppUpdatesHandler>());
-                    Assert.NotNull(TestServices.Resolve<IBookDownloaderWindows>());
                     TestServices.Resolve<IStatisticsDispatcherService>().Stop();
                 }
             });

@@ -144,7 +144,8 @@ namespace IxveTec.Handlers
 
         /// <summary>
         /// The diary of the user's class from the school portal: one entry a lesson, its day counted
-        /// from 1970-01-01 (daynum) and its place in the day (sortorder), kept between the two dates.
+        /// from 1970-01-01 (daynum) and its place in the day (sortorder), kept between the two dates
+        /// (from the first lesson without dateFrom, up to today without dateTo).
         /// </summary>
         public void BeginGetDiaryData(DateTime? dateFrom, DateTime? dateTo, Action<DiaryModel> OnComplete)
         {
@@ -176,7 +177,7 @@ namespace IxveTec.Handlers
                                 EpubId = task.Id
                             }).ToList()
                         })
-                        .Where(item => (!dateFrom.HasValue || item.Date >= dateFrom.Value.Date) && (!dateTo.HasValue || item.Date <= dateTo.Value.Date))
+                        .Where(item => (!dateFrom.HasValue || item.Date >= dateFrom.Value.Date) && item.Date <= (dateTo ?? DateTime.Now).Date)
                         .ToList()
                 };
             }, (result, e) => OnComplete?.Invoke(result ?? new DiaryModel()));

@@ -303,17 +303,6 @@ namespace IxveTec.Handlers
             CurrentVerticalScroll = bookExtra.VerticallScroll;
         }
 
-        // Сохранение состояния
-        public void SaveState()
-        {
-            if (_currentCourseId.Length == 0) return;
-            var bookExtra = GetOrCreateBookExtra();
-            bookExtra.LastPage = CurrentContentPath;
-            bookExtra.LastPageIndex = _currentSpinePosition;
-            bookExtra.VerticallScroll = CurrentVerticalScroll;
-            BookStorage.StoreBookExtra(bookExtra);
-        }
-
         // Выполнить навигацию по запрошенному адресу (!полному!)
         public Action<string> OnNavigate { get; set; }
 
@@ -327,7 +316,7 @@ namespace IxveTec.Handlers
 
         public string CurrentContentPath { get; set; }
 
-        // получить текущий раздел; установка выполняет переход
+        // получить текущий раздел
         public int CurrentSpinePosition
         {
             get { return _currentSpinePosition; }
@@ -352,9 +341,7 @@ namespace IxveTec.Handlers
             return doc;
         }
 
-        /// <summary>
-        /// The title of the page file, or its file name when it has none.
-        /// </summary>
+        // Получить текущее название страницы
         public string CurrentPageTitle
         {
             get
@@ -411,9 +398,7 @@ namespace IxveTec.Handlers
             CurrentSpinePosition = _currentSpinePosition + 1;
         }
 
-        /// <summary>
-        /// A page of the book opens as its spine item; any other address is handed on as it is.
-        /// </summary>
+        // Навигация по сгенерированной ссылке
         public void NavigateToUrl(string url)
         {
             int index = FindSpineIndex(url);
@@ -454,7 +439,7 @@ namespace IxveTec.Handlers
             };
         }
 
-        // Отправка результата выполнения задания (в очередь статистики)
+        // Отправка результата выполнения задания
         public void SubmitContentTaskResult(string taskId, string result, bool isResultInPercent)
         {
             var entry = NewStatisticsEntry<UserTaskStaticstics>();
@@ -497,10 +482,21 @@ namespace IxveTec.Handlers
             }
         }
 
-        // выполнить предварительные операции с поиском и инициализацией поиска; the result index
-        // within the page is kept by the page's script, so only the text matters here
+        // Сохранение состояния
+        public void SaveState()
+        {
+            if (_currentCourseId.Length == 0) return;
+            var bookExtra = GetOrCreateBookExtra();
+            bookExtra.LastPage = CurrentContentPath;
+            bookExtra.LastPageIndex = _currentSpinePosition;
+            bookExtra.VerticallScroll = CurrentVerticalScroll;
+            BookStorage.StoreBookExtra(bookExtra);
+        }
+
+        // выполнить предварительные операции с поиском и инициализацией поиска
         public void SetSearchParams(int index, string text)
         {
+            // The result index within the page is kept by the page's script; only the text matters here.
             SetSearchParams(text);
         }
 
@@ -517,10 +513,7 @@ namespace IxveTec.Handlers
             return HtmlEntity.DeEntitize(body.InnerText).IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
         }
 
-        /// <summary>
-        /// Looks for the next page holding the search text, off the calling thread, opens it and
-        /// reports whether one was found back on the calling thread's context.
-        /// </summary>
+        // Найти следующее вхождение
         public void BeginSearch(Action<bool> OnComplete, TextSearchDirection direction)
         {
             CancelTasks();
