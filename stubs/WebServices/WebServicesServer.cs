@@ -318,8 +318,9 @@ namespace WebServices
             if (path == "/api/v1/news/get") return News();
             if (path.StartsWith("/updates/"))
             {
-                var dataFile = Path.Combine(DataDir, "data", "updates", path.Substring(9));
-                if (!UpdateFiles.TryGetValue(path.Substring(9), out byte[] installer) && File.Exists(dataFile)) installer = File.ReadAllBytes(dataFile);
+                var fileName = path.Substring(9);
+                var dataFile = Path.Combine(DataDir, "data", "updates", fileName);
+                if (!UpdateFiles.TryGetValue(fileName, out byte[] installer) && File.Exists(dataFile)) installer = File.ReadAllBytes(dataFile);
                 return installer != null
                     ? new Response { ContentType = "application/octet-stream", Body = installer }
                     : new Response { Status = 404 };
@@ -465,7 +466,8 @@ namespace WebServices
         private Response Diary(Request request)
         {
             var diary = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "data", "diary.json")));
-            var lessons = ((JArray)diary["data"]).Select(day => new JArray(day.Where(lesson => (string)lesson["cid"] == request.Query("cid"))));
+            var classId = request.Query("cid");
+            var lessons = ((JArray)diary["data"]).Select(day => new JArray(day.Where(lesson => (string)lesson["cid"] == classId)));
             diary["data"] = new JArray(lessons.Where(day => day.Count > 0));
             User user;
             lock (Sync) user = Data.Users.FirstOrDefault(x => x.Email == request.Query("email"));

@@ -38,6 +38,12 @@ namespace AldeLia.Tests
             TestServices.StartIndexing();
         }
 
+        /// <summary>
+        /// The last list query has ended ("Загрузка…" hidden): the controller drops a request made
+        /// while one runs.
+        /// </summary>
+        private static bool IsIdle(IWebViewHandler webView) => webView.GetElementById("loading").Style.Contains("none");
+
         private string StoredBookPath(string courseId) => Path.Combine(Storage.GetSectionPath(FileSystemCacheSection.bookStorage, ""), courseId + ".entry");
 
         /// <summary>
@@ -75,9 +81,7 @@ namespace AldeLia.Tests
             TestServices.WithMainForm((webView, uiHandler) =>
             {
                 Func<string, System.Windows.Forms.HtmlElement> item = courseId => webView.GetElementById("bookitem-" + courseId);
-                // A search is sent once the last list query has ended ("Загрузка…" hidden): the
-                // controller drops a request made while one runs.
-                Func<bool> idle = () => webView.GetElementById("loading").Style.Contains("none");
+                Func<bool> idle = () => IsIdle(webView);
                 Assert.True(TestServices.WaitFor(() => item(SampleCourseId) != null && item(SecondCourseId) != null && idle()));
                 Assert.True(TestServices.WaitFor(() => item(SecondCourseId).GetElementsByTagName("image")[0].GetAttribute("src").StartsWith("data:image/jpeg;base64,")));
 
@@ -147,7 +151,7 @@ namespace AldeLia.Tests
             TestServices.WithMainForm((webView, uiHandler) =>
             {
                 Func<string> state = () => webView.GetElementById("bookitem-" + SecondCourseId)?.GetAttribute("data-state");
-                Func<bool> idle = () => webView.GetElementById("loading").Style.Contains("none");
+                Func<bool> idle = () => IsIdle(webView);
                 Action click = () => webView.GetElementById("bookitem-" + SecondCourseId).GetElementsByTagName("div")[0].RaiseEvent("onclick");
                 Assert.True(TestServices.WaitFor(() => state() == "localFile" && idle()));
                 var boxes = new List<string>();
