@@ -54,6 +54,10 @@ namespace AldeLia.Tests
             Assert.False(string.IsNullOrEmpty(Database.GetDataModel<AuthorizationToken>().Token));
             Assert.Equal("ivanov", Accounts.CurrentUser.UserLogin);
             Assert.Equal("501", Accounts.CurrentUser.ClassList[0].MoodleId);
+
+            // The query's values are URL-encoded: "&", "+" and a space reach the server as typed.
+            Assert.Null(TestServices.Call(done => Requests.BeginRegisterUser("volkov", "volkov@school.example", "Пётр", "Волков", "", "a&b+c d", -1, done)));
+            Assert.Null(TestServices.Call(done => Requests.BeginAuthentification("volkov", "a&b+c d", done)));
         }
 
         [Fact]

@@ -16,6 +16,8 @@ using IxveTec.Models.Events;
 using IxveTec.Providers;
 using IxveTec.Repositories;
 using IxveTec.Services.Background;
+using IxveTec.Services.Background.Impl;
+using IxveTec.Services.Indexers;
 using IxveTec.Services.Content;
 using Xunit;
 
@@ -142,7 +144,8 @@ namespace AldeLia.Tests
 
         /// <summary>
         /// More → "Удалить книгу", a click on the stored book and "OK" delete its file and index
-        /// row; the mode ends with that click, so the next click downloads the book again.
+        /// row; the mode ends with that click, so the next click downloads the book again, and the
+        /// finished download shows it as stored even when no list query can answer (index locked).
         /// </summary>
         [Fact]
         public void DeleteModeRemovesTheClickedBookOnce()
@@ -163,11 +166,33 @@ namespace AldeLia.Tests
                 Assert.False(File.Exists(StoredBookPath(SecondCourseId)));
                 Assert.DoesNotContain(Index.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.fileSystem), x => x.CourseId == SecondCourseId);
 
-                click();
-                Assert.True(TestServices.WaitFor(() => state() == "localFile" && idle(), 20));
+                var receiving = false;
+                using (TestServices.Resolve<IBookDownloaderService>().EventsObservable.Subscribe(e => receiving |= e.CurrentBytes > 0))
+                {
+                    click();
+                    Assert.True(TestServices.WaitFor(() => receiving, 20));
+                }
+                using (var locked = TestServices.Resolve<IAppBookStorageIndexDatabaseProvider>().GetConnection())
+                {
+                    locked.Execute("BEGIN EXCLUSIVE");
+                    Assert.True(TestServices.WaitFor(() => state() == "localFile", 20));
+                }
+                Assert.True(TestServices.WaitFor(idle));
                 closer.Stop();
                 Assert.Single(boxes);
             });
+        }
+
+        /// <summary>
+        /// Disposing the service while it indexes lets the run end.
+        /// </summary>
+        [Fact]
+        public void IndexationDisposedWhileRunningEndsItsRun()
+        {
+            var indexation = new BooksIndexationService(TestServices.Resolve<ILog>(), TestServices.Resolve<IBookStorageIndexer>(), TestServices.Resolve<IBookCoversIndexer>());
+            indexation.Start();
+            indexation.Dispose();
+            Assert.True(SpinWait.SpinUntil(() => !indexation.IsServiceRunning, 20000));
         }
 
         [Fact]

@@ -105,8 +105,8 @@ namespace AldeLia.Tests
         }
 
         /// <summary>
-        /// A diary task opens its page when the reader screen restores the state, and the page is
-        /// asked to scroll to the task once.
+        /// A diary task opens its page (by content file or epub id) when the reader screen restores
+        /// the state, and the page is asked to scroll to the task once.
         /// </summary>
         [Fact]
         public void TaskOpensItsPageAndScrollsToTask()
@@ -125,6 +125,10 @@ namespace AldeLia.Tests
             Assert.Equal(4, Reader.CurrentSpinePosition);
             Assert.EndsWith("page4.xhtml", Reader.CurrentContentPath);
             Assert.Equal("task-seasons", scrolledTo);
+
+            // A task given by its epub id opens that page, also where the id has capitals ("Toc").
+            Reader.PrepareContent(new PrepareContentData { CourseId = CourseId, EpubId = "Toc" });
+            Assert.Equal(0, Reader.CurrentSpinePosition);
         }
 
         private bool Search(string text, TextSearchDirection direction)

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using AldeLia.App;
 using AldeLia.Configuration;
 using AldeLia.Handlers;
 using AldeLia.Handlers.UiHandler;
@@ -29,7 +31,8 @@ namespace AldeLia.Tests
         /// </summary>
         public ReadingTests()
         {
-            TestServices.SignIn("pupil");
+            // The e-mail's "+" reaches the school portal as it is (its requests' values are URL-encoded).
+            TestServices.SignIn("pupil+reading");
             var storage = TestServices.Resolve<IFileSystemStorage>();
             var bookPath = Path.Combine(storage.GetSectionPath(FileSystemCacheSection.bookStorage, ""), "reading.zip");
             if (!File.Exists(bookPath))
@@ -57,6 +60,8 @@ namespace AldeLia.Tests
                     uiHandler.CurrentScreen + " " + webView.GetElementById("bookitem-" + CourseId)?.GetAttribute("data-state") + " " + webView.GetElementById("container")?.InnerHtml?.Length);
                 webView.GetElementById("bookitem-" + CourseId).GetElementsByTagName("div")[0].RaiseEvent("onclick");
                 Assert.True(TestServices.WaitFor(() => uiHandler.CurrentScreen == UiNavigationScreens.contentReader), "reader " + webView.GetCurrentUrl());
+                // The page arrows' buttons keep their fill under the arrow.
+                Assert.Equal(SysDrawables.COLOR_BLUE_CONTROLS.ToArgb(), SysDrawables.DRAWABLE_READER_NAV_NEXT_NORMAL.GetPixel(0, 0).ToArgb());
 
                 Reader.CurrentSpinePosition = 2;
                 Assert.True(TestServices.WaitFor(ShowsPage(webView, "page2.xhtml")), "p2 " + webView.GetCurrentUrl());
@@ -132,7 +137,7 @@ namespace AldeLia.Tests
             TestServices.Resolve<IStatisticsHandler>().DispatchStatistics();
 
             var sent = TestServices.WebServices.Statistics;
-            Assert.Contains(sent, x => x.TryGetValue("testid", out string id) && id == "task-sent" && x["grade"] == "7" && x["cid"] == "501" && x["email"] == "pupil@school.example");
+            Assert.Contains(sent, x => x.TryGetValue("testid", out string id) && id == "task-sent" && x["grade"] == "7" && x["cid"] == "501" && x["email"] == "pupil+reading@school.example");
             Assert.Contains(sent, x => x.TryGetValue("epubid", out string id) && id == "page-sent" && x["action"] == "setView");
             Assert.Empty(Database.GetDataFromCollection<UserTaskStaticstics>());
             Assert.Empty(Database.GetDataFromCollection<CoursePageViewStatistics>());
@@ -140,39 +145,44 @@ namespace AldeLia.Tests
 
         /// <summary>
         /// The update check at start: a newer version of this product is asked for and downloaded;
-        /// the same version is passed over without a word.
+        /// the same version is passed over without a word, and a failed download is reported once.
         /// </summary>
         [Fact]
         public void UpdateCheckDownloadsNewerVersionAndIgnoresEqualOne()
         {
             var config = TestServices.Resolve<IWinAppConfiguration>();
-            Func<string> check = () =>
+            Func<Tuple<Exception, string>> check = () =>
             {
-                string downloaded = "none";
+                var completions = new List<Tuple<Exception, string>>();
                 TestServices.OnUiThread(() =>
                 {
                     var updates = new WinAppUpdatesHandler(config, TestServices.Resolve<IWebApi>(), TestServices.Resolve<ILog>(), TestServices.Resolve<IWebDataProvider>());
-                    updates.OnComplete += (e, path) => downloaded = path;
-                    Assert.True(TestServices.WaitFor(() => downloaded != "none"));
+                    updates.OnComplete += (e, path) => completions.Add(Tuple.Create(e, path));
+                    Assert.True(TestServices.WaitFor(() => completions.Count > 0 && !updates.IsDownloadActive));
+                    // A second report would follow at once.
+                    Thread.Sleep(200);
                     updates.Dispose();
                 });
-                return downloaded;
+                return completions.Single();
             };
             var boxes = new List<string>();
             System.Windows.Forms.Timer closer = null;
             TestServices.OnUiThread(() => closer = TestServices.CloseMessageBoxes(boxes, System.Windows.Forms.DialogResult.Yes));
 
-            Assert.Null(check());
+            Assert.Null(check().Item2);
             Assert.Empty(boxes);
+
+            TestServices.WebServices.PublishAppVersion(config.AppProductId, "9.1.0.0", "missing-setup.exe", null);
+            Assert.IsType<System.Net.WebException>(check().Item1);
 
             var installer = Encoding.UTF8.GetBytes("installer of version 9.1");
             TestServices.WebServices.PublishAppVersion(config.AppProductId, "9.1.0.0", "AldeLia-setup.exe", installer);
-            var path = check();
+            var path = check().Item2;
             TestServices.OnUiThread(() => closer.Stop());
 
             Assert.Equal(Path.Combine(config.AppUpdatesDownloadDir, "AldeLia-setup.exe"), path);
             Assert.Equal(installer, File.ReadAllBytes(path));
-            Assert.Single(boxes);
+            Assert.Equal(2, boxes.Count);
         }
     }
 }

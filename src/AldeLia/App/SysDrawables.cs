@@ -51,7 +51,7 @@ namespace AldeLia.App
         public static Color MakeColor(string value)
         {
             var hexValue = value.TrimStart('#');
-            return MakeColor(int.Parse(hexValue, NumberStyles.HexNumber));
+            return MakeColor(long.Parse(hexValue, NumberStyles.HexNumber));
         }
 
         
@@ -90,10 +90,7 @@ namespace AldeLia.App
                     g.FillRectangle(brush, 0, 0, width, height);
                 }
             }
-            // The fill covers every pixel, so MakeTransparent with no arguments also clears every
-            // pixel that matches the lower-left one, including the fill color. Callers draw the
-            // arrow on top afterwards.
-            bmp.MakeTransparent();
+            // The fill covers every pixel and stays; callers draw the arrow on top afterwards.
             return bmp;
         }
 

@@ -289,13 +289,12 @@ namespace AldeLia.Handlers
             {
                 _MainForm.UiThread = () =>
                 {
-                    // Items refresh before the panel is shown. miProfile is refreshed twice, and
-                    // miAboutNormevia is not refreshed.
+                    // Items refresh before the panel is shown.
                     miProfile.Update();
                     miBookmarks.Update();
                     miBookshelf.Update();
                     miDiary.Update();
-                    miProfile.Update();
+                    miAboutNormevia.Update();
                     miBriefcase.Update();
 
                     _MainForm.pnMainMenu.Visible = value;
@@ -325,8 +324,8 @@ namespace AldeLia.Handlers
             
             set
             {
-                // The menus are hidden when the bar is enabled, not when it is disabled.
-                if (value)
+                // The menus are hidden when the bar is disabled, so none stays open over it.
+                if (!value)
                 {
                     HideMenus();
                 }

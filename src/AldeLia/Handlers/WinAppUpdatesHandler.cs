@@ -77,6 +77,7 @@ namespace AldeLia.Handlers
         private async void Start()
         {
             string resultFilePath = null;
+            Exception error = null;
 
             try
             {
@@ -95,7 +96,7 @@ namespace AldeLia.Handlers
             }
             catch (Exception e)
             {
-                OnComplete?.Invoke(e, null);
+                error = e;
             }
             finally
             {
@@ -111,7 +112,7 @@ namespace AldeLia.Handlers
                 Notification = null;
                 TokenSource = null;
 
-                OnComplete?.Invoke(null, resultFilePath);
+                OnComplete?.Invoke(error, resultFilePath);
             }
         }
 
@@ -168,6 +169,7 @@ namespace AldeLia.Handlers
                 if (File.Exists(path))
                     File.Delete(path);
 
+                using (stream)
                 using (var write = File.Create(path))
                 {
                     var buffer = new byte[2048];

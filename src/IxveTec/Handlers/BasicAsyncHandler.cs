@@ -18,11 +18,15 @@ namespace IxveTec.Handlers
         /// </summary>
         public virtual void CancelTasks()
         {
-            foreach (var tokenItem in TaskTokenList)
+            // Tasks end on pool threads, so the list is only touched under its lock.
+            lock (TaskTokenList)
             {
-                tokenItem.Cancel();
+                foreach (var tokenItem in TaskTokenList)
+                {
+                    tokenItem.Cancel();
+                }
+                TaskTokenList.Clear();
             }
-            TaskTokenList.Clear();
         }
 
         /// <summary>
@@ -33,14 +37,14 @@ namespace IxveTec.Handlers
         {
             CancellationTokenSource cancellationSource = new CancellationTokenSource();
             CancellationToken cancellationToken = cancellationSource.Token;
-            TaskTokenList.Add(cancellationSource);
+            lock (TaskTokenList) TaskTokenList.Add(cancellationSource);
             Task tempTask = Task.Factory.StartNew(() =>
             {
                 start(cancellationToken);
             }, cancellationToken);
             // The entry is removed once the task ends, whether it finished, failed or was
             // cancelled, so CancelTasks only reaches tasks still running.
-            tempTask.ContinueWith(t => TaskTokenList.Remove(cancellationSource));
+            tempTask.ContinueWith(t => { lock (TaskTokenList) TaskTokenList.Remove(cancellationSource); });
         }
     }
 

@@ -25,9 +25,10 @@ namespace IxveTec.Utils
             // A trailing ';' is appended so the last property also has an end marker for the
             // IndexOf below.
             attrText = attrText.Trim().EndsWith(";") ? attrText : attrText + ";";
-            // Plain substring search, so asking for "width" also matches inside "max-width:" if
-            // that comes first.
+            // Only a whole property name counts, so asking for "width" skips "max-width:".
             int indexOfWidth = attrText.IndexOf(valName + ":");
+            while (indexOfWidth > 0 && attrText[indexOfWidth - 1] != ';' && !char.IsWhiteSpace(attrText[indexOfWidth - 1]))
+                indexOfWidth = attrText.IndexOf(valName + ":", indexOfWidth + 1);
             int indexOfEndWidth = indexOfWidth != -1 ? attrText.IndexOf(";", indexOfWidth) : -1;
             return indexOfWidth != -1 ? attrText.Substring((indexOfWidth + valName.Length + 1), indexOfEndWidth - (indexOfWidth + valName.Length + 1)).Trim() : "";
         }
@@ -123,26 +124,25 @@ namespace IxveTec.Utils
             HtmlAgilityPack.HtmlDocument newDoc = new HtmlAgilityPack.HtmlDocument();
             doc1.LoadHtml(html1);
             doc2.LoadHtml(html2);
-            // Text nodes (whitespace) are dropped from the heads. Because Descendants also returns
-            // nested nodes, a child may appear both on its own and inside its parent.
-            var doc1heads = doc1.DocumentNode.ChildNodes[@"html"].ChildNodes[@"head"].Descendants().Where(x =>x.Name != "#text");
-            var doc2heads = doc2.DocumentNode.ChildNodes[@"html"].ChildNodes[@"head"].Descendants().Where(x => x.Name != "#text");
+            // Text nodes (whitespace) are dropped from the heads. Only the head's own children are
+            // taken, so a nested node comes along inside its parent alone.
+            var doc1heads = doc1.DocumentNode.ChildNodes[@"html"].ChildNodes[@"head"].ChildNodes.Where(x =>x.Name != "#text");
+            var doc2heads = doc2.DocumentNode.ChildNodes[@"html"].ChildNodes[@"head"].ChildNodes.Where(x => x.Name != "#text");
             var doc1BodyNode = doc1.DocumentNode.ChildNodes[@"html"].ChildNodes[@"body"];
             var doc2BodyNode = doc2.DocumentNode.ChildNodes[@"html"].ChildNodes[@"body"];
             // "100%" is the default meaning "no fixed size" when a body has no style.
             string doc1Width = "100%", doc2Width = "100%", doc1Height = "100%", doc2Height = "100%";
-            // A body that has attributes but no style attribute throws here. The catch keeps
-            // whatever values were already read, so one page may keep its defaults.
+            // A body without a style attribute keeps the defaults.
             try
             {
-                if(doc1BodyNode.Attributes != null && doc1BodyNode.Attributes.Count > 0)
+                if(doc1BodyNode.Attributes != null && doc1BodyNode.Attributes["style"] != null)
                 {
                     doc1Width = GetHtmlAttributeValue(doc1BodyNode.Attributes["style"].Value, "width");
 
                     doc1Height = GetHtmlAttributeValue(doc1BodyNode.Attributes["style"].Value, "height");
                   
                 }
-                if (doc2BodyNode.Attributes != null && doc2BodyNode.Attributes.Count > 0)
+                if (doc2BodyNode.Attributes != null && doc2BodyNode.Attributes["style"] != null)
                 {
                     doc2Width = GetHtmlAttributeValue(doc2BodyNode.Attributes["style"].Value, "width");
 
@@ -155,7 +155,7 @@ namespace IxveTec.Utils
             }
             // Only one height drives the zoom: the first page's fixed height if it has one,
             // otherwise the second page's.
-            string height = doc1Height.EndsWith("%") ? doc2Height : doc1Height;
+            string height = doc1Height.EndsWith("%") || doc1Height.Length == 0 ? doc2Height : doc1Height;
             // A percentage height becomes "", which the page-side script treats as unset, so no
             // zoom is applied.
             height = height.EndsWith("%") ? "" : height;

@@ -18,12 +18,14 @@ namespace IxveTec.Utils
         {
             try
             {
-                Ping pingSender = new System.Net.NetworkInformation.Ping();
-                PingOptions options = new System.Net.NetworkInformation.PingOptions();
-                byte[] buffer = new byte[32];
-                int timeout = 1000;
-                PingReply reply = pingSender.Send(host, timeout, buffer, options);
-                return reply.Status == System.Net.NetworkInformation.IPStatus.Success;
+                using (Ping pingSender = new System.Net.NetworkInformation.Ping())
+                {
+                    PingOptions options = new System.Net.NetworkInformation.PingOptions();
+                    byte[] buffer = new byte[32];
+                    int timeout = 1000;
+                    PingReply reply = pingSender.Send(host, timeout, buffer, options);
+                    return reply.Status == System.Net.NetworkInformation.IPStatus.Success;
+                }
             }
             catch (Exception e)
             {

@@ -24,7 +24,7 @@ namespace IxveTec.Web
                 foreach (var kvp in parameters)
                 {
                     sb.Append("&");
-                    sb.Append($"{kvp.Key}={kvp.Value}");
+                    sb.Append($"{kvp.Key}={Uri.EscapeDataString(kvp.Value ?? "")}");
                 }
             }
             return sb.ToString();

@@ -37,7 +37,7 @@ namespace IxveTec.Web
                 foreach (var kvp in parameters)
                 {
                     sb.Append("&");
-                    sb.Append($"{kvp.Key}={kvp.Value}");
+                    sb.Append($"{kvp.Key}={Uri.EscapeDataString(kvp.Value ?? "")}");
                 }
             }
             return sb.ToString().TrimStart('&');
@@ -60,7 +60,7 @@ namespace IxveTec.Web
             {
                 var response = (HttpWebResponse)webException.Response;
                 var contentTypeHeaders = response.Headers.GetValues("Content-Type");
-                if (contentTypeHeaders!=null && contentTypeHeaders.Contains("application/json"))
+                if (contentTypeHeaders!=null && contentTypeHeaders.Any(x => x.StartsWith("application/json")))
                 {
                     using (var stream = new StreamReader(response.GetResponseStream()))
                     {
@@ -110,6 +110,8 @@ namespace IxveTec.Web
                         result = new BasicWebException(response.StatusCode, webException.Message ?? "");
                         break;
                 }
+                // Done with the error response: its connection goes back to the pool.
+                response.Close();
             }
             result.WebServerErrors = errors;
             return result;

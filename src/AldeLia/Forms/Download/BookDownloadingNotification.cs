@@ -49,7 +49,7 @@ namespace AldeLia.Forms.Download
                 IcTray.ShowBalloonTip(BALLLOON_LENGTH,
                     Properties.Resources.string_common_application_name,
                     Properties.Resources.string_notification_download_continues,
-                    ToolTipIcon.Error);
+                    ToolTipIcon.Info);
             }
         }
 
@@ -61,8 +61,9 @@ namespace AldeLia.Forms.Download
 
         protected override void BookDownloadingProgressForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is always cancelled and turned into a hide, so the user cannot end the
-            // window this way.
+            // The user's close is cancelled and turned into a hide, so the user cannot end the
+            // window this way; the application's exit, a logoff or a shutdown closes it.
+            if (e.CloseReason != CloseReason.UserClosing) return;
             IsVisible = false;
             e.Cancel = true;
         }

@@ -56,7 +56,7 @@ namespace AldeLia.Handlers.UiHandler
         private readonly IDataRequestHandler RequestHandler;
         private readonly IAppUpdatesHandler UpdatesHandler;
         private readonly IWebViewHandler WebView;
-        private bool IsCourseDownloadingRunning;
+        private bool IsCourseDownloadingRunning => DownloaderServiceBase.IsServiceRunning;
         private bool IsInitialIndexationStarted;
 
         public UiNavigationScreens CurrentScreen

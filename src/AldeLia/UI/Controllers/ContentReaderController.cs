@@ -452,8 +452,8 @@ namespace AldeLia.UI.Controllers
 			}
 			else
 			{
-				// Adding a bookmark waits for the comment form. The icon update below can
-				// therefore run before the bookmark exists.
+				// The comment form is modal and adds the bookmark before it returns, so the icon
+				// update below sees it.
 				Parent.ShowBookmarkCommentForm((result) =>
 				{
 					ContentReader.AddBookmark(result);
@@ -521,7 +521,7 @@ namespace AldeLia.UI.Controllers
 			// later page loads from jumping to the old position.
 			if (RestoredPageVerticalScroll > 0)
 			{
-				WebView.VerticalScrollValue = ContentReader.CurrentVerticalScroll;
+				WebView.VerticalScrollValue = RestoredPageVerticalScroll;
 				RestoredPageVerticalScroll = 0;
 			}
 		}

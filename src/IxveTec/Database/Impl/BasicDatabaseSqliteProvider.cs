@@ -65,7 +65,9 @@ namespace IxveTec.Database.Impl
             }
             catch (Exception)
             {
-                return new List<TableListItem>();
+                // A failed listing is not an empty database: init fails rather than write version
+                // 0.0 over the stored one.
+                throw;
             }
         }
 

@@ -127,7 +127,7 @@ namespace IxveTec.Models.Data {
       if (this.Content == null || this.Content.SpineItems == null || this.Content.ManifestItems == null) {
         return -1;
       }
-      var manifestItem = this.Content.ManifestItems.Find(x => TextFormatHelper.NormalizePathString(x.Id) == TextFormatHelper.NormalizePathString(itemId.ToLower()));
+      var manifestItem = this.Content.ManifestItems.Find(x => TextFormatHelper.NormalizePathString(x.Id.ToLower()) == TextFormatHelper.NormalizePathString(itemId.ToLower()));
       if (manifestItem == null) {
         return -1;
       }

@@ -31,7 +31,7 @@ namespace IxveTec.Models.Web
                     .Where(a => a == ownAssembly || a.GetReferencedAssemblies().Any(r => r.Name == ownAssembly.GetName().Name))
                     .SelectMany(s => s.GetTypes())
                     .Where(p => 
-                        typeof(BasicWebException).IsAssignableFrom(p) && (p.Name.ToLower() == Result.ToLower())
+                        typeof(BasicWebException).IsAssignableFrom(p) && (p.Name.ToLower() == Result?.ToLower())
                     ).FirstOrDefault();
 
                 if (resultTypeName != null)

@@ -153,7 +153,7 @@ namespace IxveTec.Repositories.Impl
         }
 
         /// <summary>
-        /// Deletes the stored file and its index row, and returns the web-service entry for the
+        /// Deletes the stored files and their index rows, and returns the web-service entry for the
         /// same course, so the shelf can show the book as online again.
         /// </summary>
         private CousesListItemModel RemoveItemByCourseId(string courseId)
@@ -161,15 +161,14 @@ namespace IxveTec.Repositories.Impl
             var targetItems = this.BookIndexRepo.GetAll()
                                 .Where(x => x.CourseId == courseId).ToList();
 
-            var fsItem = targetItems.Where(x => x.ItemSource == BookIndexRepositoryItemSourceEnum.fileSystem)
-                                    .FirstOrDefault();
+            var fsItems = targetItems.Where(x => x.ItemSource == BookIndexRepositoryItemSourceEnum.fileSystem);
 
             var wsItem = targetItems.Where(x => x.ItemSource == BookIndexRepositoryItemSourceEnum.webService)
                                      .FirstOrDefault();
 
-            // Web entries are never removed here; only a stored entry that has a file name is
-            // deleted.
-            if ((fsItem != null) && (fsItem.BookFileName != null))
+            // Web entries are never removed here; every stored entry of the course that has a file
+            // name is deleted, as the shelf shows them as one book.
+            foreach (var fsItem in fsItems.Where(x => x.BookFileName != null))
             {               
                 this.FileStorage
                     .FindStorageItemByFullName(fsItem.BookFileName, FileSystemCacheSection.bookStorage)?

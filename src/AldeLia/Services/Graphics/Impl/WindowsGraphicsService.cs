@@ -28,15 +28,11 @@ namespace AldeLia.Services.Graphics.Impl
         {
             try
             {
-                var image = Image.FromStream
-                (
-                    new MemoryStream
-                    (
-                        sourceImageBytes
-                    )
-                );
-                
-                return new Size(image.Width, image.Height);
+                using (var stream = new MemoryStream(sourceImageBytes))
+                using (var image = Image.FromStream(stream))
+                {
+                    return new Size(image.Width, image.Height);
+                }
             }
             catch (Exception exc)
             {

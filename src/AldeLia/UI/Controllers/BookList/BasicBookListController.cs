@@ -605,9 +605,17 @@ namespace AldeLia.UI.Controllers.BookList
 
         private void OnBookDownloadFinished(CousesListItemModel item, int index)
         {
-            // A finished download resets the item the same way as a cancel, showing it as ready to
-            // download.
-            OnBookDownloadCanceled(item, index);
+            if (item == null || index < 0)
+                return;
+
+            // The book is stored now: a click opens it, as after the next list query.
+            item.IsPlannedForDownload = false;
+            item.IsInBookStorage = true;
+
+            if (!IsActive)
+                return;
+
+            WebView.InvokeScript("setItemState", string.Format("bookitem-{0}", item.CourseId), "localFile");
         }
 
         #endregion

@@ -34,8 +34,10 @@ namespace IxveTec.Services.Background.Impl
             set
             {
                 this._state = value;
-                this.ServiceEventsSubject.OnNext(
-                    new BooksIndexationServiceEventArgs(this._state));
+                // A run still ending after Dispose has no one left to tell.
+                if (!this.ServiceEventsSubject.IsDisposed)
+                    this.ServiceEventsSubject.OnNext(
+                        new BooksIndexationServiceEventArgs(this._state));
             }
         }
 
@@ -103,7 +105,9 @@ namespace IxveTec.Services.Background.Impl
                 // finished is published while the token source is still set; it is cleared before
                 // idle, so a new Start is possible from the idle event.
                 this.State = BooksIndexationServiceStates.finished;
+                var tokenSource = this.TokenSource;
                 this.TokenSource = null;
+                tokenSource.Dispose();
                 this.State = BooksIndexationServiceStates.idle;
             }
             

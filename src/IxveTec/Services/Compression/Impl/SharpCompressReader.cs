@@ -62,9 +62,9 @@ namespace IxveTec.Services.Compression.Impl
             // Opened with FileShare.Read so other readers can open the same archive at the same
             // time.
             var file = File.Open(archivePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-            this.Initialize(file, pasword);
-            // Pushed after the archive, so Dispose closes the archive before the file under it.
+            // Pushed before the archive, so Dispose closes the archive before the file under it.
             this.Disposables.Push(file);
+            this.Initialize(file, pasword);
         }
 
         private void Initialize(FileSystemStorageItem storageItem, string pasword = null)
