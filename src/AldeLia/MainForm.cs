@@ -259,21 +259,25 @@ namespace AldeLia
         /// </summary>
         public void ShowBookmarkCommentForm(Action<string> onResult)
         {
-            var dlg = new BookmarkCommentForm();
-            if (dlg.ShowDialog() == DialogResult.OK
-                && onResult != null)
+            using (var dlg = new BookmarkCommentForm())
             {
-                onResult(dlg.tbComment.Text);
+                if (dlg.ShowDialog() == DialogResult.OK
+                    && onResult != null)
+                {
+                    onResult(dlg.tbComment.Text);
+                }
             }
         }
 
         public void ShowDiaryDatePeriodDialog(Action<DateTime?, DateTime?> onResult)
         {
-            var dlg = new DiaryDatePeriodDialogForm();
-            if (dlg.ShowDialog() == DialogResult.OK
-                && onResult != null)
+            using (var dlg = new DiaryDatePeriodDialogForm())
             {
-                onResult(dlg.DateFrom, dlg.DateTo);
+                if (dlg.ShowDialog() == DialogResult.OK
+                    && onResult != null)
+                {
+                    onResult(dlg.DateFrom, dlg.DateTo);
+                }
             }
         }
 
