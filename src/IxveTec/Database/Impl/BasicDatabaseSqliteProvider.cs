@@ -52,22 +52,15 @@ namespace IxveTec.Database.Impl
         // Получение списка существующих на данный момент таблиц в БД
         protected List<TableListItem> GetTablesList()
         {
-            try
+            // A failed listing is not an empty database: it reaches InitDatabase, which fails
+            // rather than write version 0.0 over the stored one.
+            using (var connection = this.GetConnection())
             {
-                using (var connection = this.GetConnection())
-                {
-                    return connection.Query<TableListItem>(
-                        "SELECT name as TableName FROM sqlite_master WHERE type = ? ORDER BY 1",
-                        new string[] { "table" }
-                    );
+                return connection.Query<TableListItem>(
+                    "SELECT name as TableName FROM sqlite_master WHERE type = ? ORDER BY 1",
+                    new string[] { "table" }
+                );
 
-                }
-            }
-            catch (Exception)
-            {
-                // A failed listing is not an empty database: init fails rather than write version
-                // 0.0 over the stored one.
-                throw;
             }
         }
 
