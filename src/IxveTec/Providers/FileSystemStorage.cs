@@ -36,25 +36,25 @@ namespace IxveTec.Providers
             switch (section)
             {
                 case FileSystemCacheSection.bookCovers:
-                    sub = $"{DIR_BOOK_COVERS}"; break;
+                    sub = DIR_BOOK_COVERS; break;
                 case FileSystemCacheSection.bookStorage:
-                    sub = $"{DIR_BOOK_STORAGE}"; 
+                    sub = DIR_BOOK_STORAGE; 
                     if (ExternalStoragePath.Length > 0)
                     {
                         return Path.Combine(ExternalStoragePath, AppConfiguration.AppName, sub, subDir);
                     }
                     break;
                 case FileSystemCacheSection.tempDownloads:
-                    sub = $"{DIR_TEMP_DOWNLOADS}";
+                    sub = DIR_TEMP_DOWNLOADS;
                     if (ExternalStoragePath.Length > 0)
                     {
                         return Path.Combine(ExternalStoragePath, AppConfiguration.AppName, sub, subDir);
                     }
                     break;
                 case FileSystemCacheSection.tempContent:
-                    sub = $"{DIR_TEMP_CONTENT}"; break;
+                    sub = DIR_TEMP_CONTENT; break;
                 default:
-                    sub = $"{DIR_COMMON}"; break;
+                    sub = DIR_COMMON; break;
             }
             return Path.Combine(this.CachePath, sub, subDir);
         }
@@ -187,12 +187,12 @@ namespace IxveTec.Providers
         }
 
         public byte[] ReadToEnd() {
-            byte[] dd = null;
+            byte[] data = null;
             using (var fs = this.OpenFileStream()) {                
-                dd = new byte[fs.Length];
-                fs.Read(dd, 0, dd.Length);
+                data = new byte[fs.Length];
+                fs.Read(data, 0, data.Length);
             }
-            return dd;
+            return data;
 
         }
     }

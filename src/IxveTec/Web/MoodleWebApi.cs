@@ -32,8 +32,8 @@ namespace IxveTec.Web
 
         private string FormatGetRequest(string actionName, Dictionary<string, string> parameters)
         {
-            string p = FormatGetRequestParameters(parameters);
-            return string.Format("{0}?secret={1}&{2}{3}{4}", ApiHostUri, WebApiSecretString, actionName.Length > 0 ? "action=" : "", actionName, p);
+            string parametersText = FormatGetRequestParameters(parameters);
+            return string.Format("{0}?secret={1}&{2}{3}{4}", ApiHostUri, WebApiSecretString, actionName.Length > 0 ? "action=" : "", actionName, parametersText);
         }
 
         public MoodleWebApi(IWebDataProvider webDataProvider)

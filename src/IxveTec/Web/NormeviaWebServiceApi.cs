@@ -45,8 +45,8 @@ namespace IxveTec.Web
 
         private string FormatGetRequest(string apiPath, string subPath, Dictionary<string, string> parameters = null)
         {
-            string p = FormatGetRequestParameters(parameters);
-            return string.Format("{0}{1}{2}", GetApiPath(apiPath, subPath), p.Length > 0 ? "?" : "", p);
+            string parametersText = FormatGetRequestParameters(parameters);
+            return string.Format("{0}{1}{2}", GetApiPath(apiPath, subPath), parametersText.Length > 0 ? "?" : "", parametersText);
         }
 
         private ControllerCommonJsonResponseModel<T> GetResultFromJson<T>(string jsonText)
@@ -59,8 +59,8 @@ namespace IxveTec.Web
             if (webException.Response != null && webException.Response is HttpWebResponse)
             {
                 var response = (HttpWebResponse)webException.Response;
-                var contentTypeHeaders = response.Headers.GetValues("Content-Type");
-                if (contentTypeHeaders!=null && contentTypeHeaders.Any(x => x.StartsWith("application/json")))
+                var contentTypeHeaders = response.Headers.GetValues(WebConsts.HTTP_HEADER_CONTENT_TYPE);
+                if (contentTypeHeaders!=null && contentTypeHeaders.Any(x => x.StartsWith(WebConsts.MIME_TYPE_JSON)))
                 {
                     using (var stream = new StreamReader(response.GetResponseStream()))
                     {
@@ -104,7 +104,7 @@ namespace IxveTec.Web
                         result = new UserAccessException(webException.Message);
                         break;
                     case HttpStatusCode.NotFound:
-                        result = new BasicNotFoundWebException("Объект не найден!");
+                        result = new BasicNotFoundWebException(BasicNotFoundWebException.DEFAULT_TEXT);
                         break;
                     default:
                         result = new BasicWebException(response.StatusCode, webException.Message ?? "");
@@ -121,14 +121,14 @@ namespace IxveTec.Web
         {
             try
             {
-                var at = DatabaseProvider.GetDataModel<AuthorizationToken>();
-                if (at == null || at.Token == null)
+                var token = DatabaseProvider.GetDataModel<AuthorizationToken>();
+                if (token == null || token.Token == null)
                 {
                     throw new UserAuthorizationException();
                 }
 
                 var headers = new WebHeaderCollection();
-                headers.Add(HttpRequestHeader.Authorization, at.Token);
+                headers.Add(HttpRequestHeader.Authorization, token.Token);
                 return WebDataProvider.GetString(request, headers);
             }
             catch (WebException wex)
@@ -139,8 +139,7 @@ namespace IxveTec.Web
 
         private ControllerCommonJsonResponseModel<T> MakeGetRequestForResult<T>(string request)
         {
-            var str = MakeGetRequestForText(request);
-            return GetResultFromJson<T>(str);
+            return GetResultFromJson<T>(MakeGetRequestForText(request));
         }
 
         public NormeviaWebServiceApi(IWebDataProvider webDataProvider, IAppDatabase databaseProvider)

@@ -52,13 +52,12 @@ namespace IxveTec.Books.Impl
 
 
             // The reader takes ownership of the archive and disposes it with itself.
-            IBookContentReader result = new NormeviaBookContentReader(
+            return new NormeviaBookContentReader(
                 CompressionFactory.OpenArchive(
                     storageItem,
                     AppConfig.BookContentPassword
                 )
             );
-            return result;
         }
     }
 }

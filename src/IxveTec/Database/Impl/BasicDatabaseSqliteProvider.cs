@@ -188,15 +188,13 @@ namespace IxveTec.Database.Impl
         public SQLiteConnection GetConnection()
         {
             // Если не создана БД, что подключение автоматически вызовет создание БД
-            var db = new SQLiteConnection(OnRequestDatabasePath(), true);
-            return db;
+            return new SQLiteConnection(OnRequestDatabasePath(), true);
         }
 
         public SQLiteAsyncConnection GetAsyncConnection()
         {
             // Если не создана БД, что подключение автоматически вызовет создание БД
-            var db = new SQLiteAsyncConnection(OnRequestDatabasePath(), true);
-            return db;
+            return new SQLiteAsyncConnection(OnRequestDatabasePath(), true);
         }
         #endregion
     }

@@ -142,11 +142,11 @@ namespace IxveTec.Models.Data {
       if (this.Content == null || this.Content.SpineItems == null || this.Content.ManifestItems == null) {
         return "";
       }
-      var mi = this.Content.ManifestItems.Find(x => x.Id.ToLower() == manifestItemId.ToLower());
-      if(mi == null) {
+      var manifestItem = this.Content.ManifestItems.Find(x => x.Id.ToLower() == manifestItemId.ToLower());
+      if(manifestItem == null) {
         return "";
       }
-      return mi.Href;
+      return manifestItem.Href;
     }
   }
 

@@ -73,20 +73,20 @@ namespace IxveTec.Services.Content.Impl
         private void DownloadFile(CancellationToken token, string url, FileSystemStorageItem tempEntry, Action<long, long> onProgress)
         {
             byte[] buffer = new byte[BUFFER_SIZE];
-            long L;
+            long remainingLength;
                        
             using (Stream tempOutStream = tempEntry.OpenFileStream())
             {
                 // Seek to the end of what is already on disk before writing; without it the
                 // resumed bytes would overwrite the start of the file.
                 tempOutStream.Seek(tempEntry.Length, SeekOrigin.Begin);
-                // The current length is passed as the start offset and L receives the remaining
-                // length; total size is L plus what is already stored.
-                using (Stream inputStream = this.WebProvider.GetStream(url, tempEntry.Length, out L))
+                // The current length is passed as the start offset and remainingLength receives
+                // the rest; total size is remainingLength plus what is already stored.
+                using (Stream inputStream = this.WebProvider.GetStream(url, tempEntry.Length, out remainingLength))
                 {
                     // First report is (total, already stored), e.g. 4000 remaining after 1000
                     // stored gives (5000, 1000).
-                    onProgress?.Invoke(L + tempEntry.Length, tempEntry.Length);
+                    onProgress?.Invoke(remainingLength + tempEntry.Length, tempEntry.Length);
                     int count = 0;
                     do
                     {
@@ -100,7 +100,7 @@ namespace IxveTec.Services.Content.Impl
                         count = inputStream.Read(buffer, 0, buffer.Length);
                         // The final read returns 0, which writes nothing and ends the loop.
                         tempOutStream.Write(buffer, 0, count);
-                        onProgress?.Invoke(L + tempEntry.Length, tempOutStream.Length);
+                        onProgress?.Invoke(remainingLength + tempEntry.Length, tempOutStream.Length);
                     }
                     while (count > 0);
                 }

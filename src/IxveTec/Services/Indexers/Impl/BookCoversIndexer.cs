@@ -77,7 +77,7 @@ namespace IxveTec.Services.Indexers.Impl
         }
         private string MakeImageCoverFileName(string courseId)
         {
-            return $"{string.Format(AppConfig.AppBookCoversFilenameTemplate, courseId)}";
+            return string.Format(AppConfig.AppBookCoversFilenameTemplate, courseId);
         }
         /// <summary>
         /// Cover files larger than 200 KB (204800 bytes) are treated as invalid, and the whole file
@@ -160,7 +160,7 @@ namespace IxveTec.Services.Indexers.Impl
                     }
                     catch (Exception fetchException)
                     {
-                        Log.Error($"Image Fetching", fetchException.Message);
+                        Log.Error("Image Fetching", fetchException.Message);
                     }
 
                     // image properly fetched
@@ -182,7 +182,7 @@ namespace IxveTec.Services.Indexers.Impl
                 }
                 catch (Exception writeException)
                 {
-                    Log.Error($"Book Covers Indexing", writeException.Message);
+                    Log.Error("Book Covers Indexing", writeException.Message);
                 }
             }
         }

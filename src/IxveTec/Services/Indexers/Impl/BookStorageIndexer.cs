@@ -65,8 +65,7 @@ namespace IxveTec.Services.Indexers.Impl
             {
                 var currentEntries = BookListRepository.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.webService);
                 BookListRepository.RemoveRange(currentEntries);
-                var d = repositoryNewItems.Select(x => BooksTableModelMapper.Map(x)).ToList();
-                BookListRepository.AddRange(d);
+                BookListRepository.AddRange(repositoryNewItems.Select(x => BooksTableModelMapper.Map(x)).ToList());
             }
         }
 
