@@ -17,7 +17,7 @@ namespace IxveTec.Handlers
 
         private readonly IBookDownloaderService DownloaderService;
 
-        public string CurrentBookId => DownloaderService.CurrentCourceId;
+        public string CurrentBookId => DownloaderService.CurrentCourseId;
 
         public States CurrentState => DownloaderService.IsServiceRunning ? States.downloading : States.idle;
 

@@ -8,16 +8,16 @@ using IxveTec.Models.Data.Queries;
 namespace IxveTec.Repositories
 {
     /// <summary>
-    /// Observable book lists. forseRefresh defaults to true, so a call reloads unless it passes
+    /// Observable book lists. forceRefresh defaults to true, so a call reloads unless it passes
     /// false.
     /// </summary>
     public interface IBookshelfRepository
     {
         Task<List<CousesListItemModel>> GetAllItemsFromRepositoryAsync();
 
-        IObservable<List<CousesListItemModel>> GetAll(bool forseRefresh = true);
+        IObservable<List<CousesListItemModel>> GetAll(bool forceRefresh = true);
 
-        IObservable<List<CousesListItemModel>> Find(BookshelfRepositorySearchQuery query, bool forseRefresh = true);
+        IObservable<List<CousesListItemModel>> Find(BookshelfRepositorySearchQuery query, bool forceRefresh = true);
 
         IObservable<CousesListItemModel> RemoveByCourseId(string courseId);
     }

@@ -33,7 +33,7 @@ namespace IxveTec.Utils
         /// <summary>
         /// Joins names into one line, e.g. "1А, 2Б".
         /// </summary>
-        public static string FromatStringArray(string[] items)
+        public static string FormatStringArray(string[] items)
         {
             return String.Join(", ", items);
         }

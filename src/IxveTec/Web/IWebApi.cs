@@ -99,7 +99,7 @@ namespace IxveTec.Web
 
         string[] GetCourseListByTarif(string tarifId);
 
-        string[] GetCourseListBuUser(string userEmail);
+        string[] GetCourseListByUser(string userEmail);
 
         void AddUserTarif(string userEmail, string tarifId, string classId);
 
@@ -109,7 +109,7 @@ namespace IxveTec.Web
 
         void UpdateUser(string userEmail, string classId, string schoolId, string tarifId);
 
-        void DispatchTaskStatistics(string grade, string email, string testId, bool isResultInpercent, string classId);
+        void DispatchTaskStatistics(string grade, string email, string testId, bool isResultInPercent, string classId);
 
         void DispatchCoursePageViewStatistics(string email, string epubId);
 

@@ -44,57 +44,57 @@ namespace IxveTec.Web
         public SchoolListItem[] GetSchoolList()
         {
             var requestPath = FormatGetRequest("getSchools", null);
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<SchoolListItem[]>>(WebDataProvider.GetString(requestPath));
-            return responce.Data;
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<SchoolListItem[]>>(WebDataProvider.GetString(requestPath));
+            return response.Data;
         }
 
         public ClassListItem[] GetClassList(string schoolId)
         {
             var requestPath = FormatGetRequest("getClasses", new Dictionary<string, string>() { { "id", schoolId } });
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<ClassListItem[]>>(WebDataProvider.GetString(requestPath));
-            return responce.Data;
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<ClassListItem[]>>(WebDataProvider.GetString(requestPath));
+            return response.Data;
         }
 
         public TarifListItem[] GetTarifList(string sid)
         {
             var requestPath = FormatGetRequest("getTarifs", new Dictionary<string, string>() { { "sid", sid } });
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<TarifListItem[]>>(WebDataProvider.GetString(requestPath));
-            return responce.Data;
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<TarifListItem[]>>(WebDataProvider.GetString(requestPath));
+            return response.Data;
         }
 
         public string[] GetCourseListByTarif(string tarifId)
         {
             var requestPath = FormatGetRequest("getCourses", new Dictionary<string, string>() { { "tid", tarifId } });
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
-            return responce.Data;
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
+            return response.Data;
         }
 
-        public string[] GetCourseListBuUser(string userEmail)
+        public string[] GetCourseListByUser(string userEmail)
         {
             var requestPath = FormatGetRequest("getCoursesByUser", new Dictionary<string, string>() { { "email", userEmail } });
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
-            return responce.Data;
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
+            return response.Data;
         }
 
         public void AddUserTarif(string userEmail, string tarifId, string classId)
         {
             var requestPath = FormatGetRequest("addUserTarif", new Dictionary<string, string>() { { "email", userEmail }, { "tid", tarifId }, { "cid", classId } });
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
-            if (responce.Error != null && responce.Error.Length > 0)
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
+            if (response.Error != null && response.Error.Length > 0)
             {
-                throw new Exception(responce.Error);
+                throw new Exception(response.Error);
             }
         }
 
         public UserInfoItem GetUserInfo(string userEmail, string password)
         {
             var requestPath = FormatGetRequest("getUserInfo", new Dictionary<string, string>() { { "email", userEmail }, { "password", password } });
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<UserInfoItem>>(WebDataProvider.GetString(requestPath));
-            if (responce.Error != null && responce.Error.Length > 0)
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<UserInfoItem>>(WebDataProvider.GetString(requestPath));
+            if (response.Error != null && response.Error.Length > 0)
             {
-                throw new Exception(responce.Error);
+                throw new Exception(response.Error);
             }
-            return responce.Data;
+            return response.Data;
         }
 
         public void RegisterUser(string userEmail, string pass, string classId, string schoolId, string tarifId)
@@ -118,14 +118,14 @@ namespace IxveTec.Web
             }
 
             var requestPath = FormatGetRequest("registerUser", dictionary);
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
-            if (responce.Result.ToLower() == "error")
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
+            if (response.Result.ToLower() == "error")
             {
                 throw new Exception("Невозможно выполнить регистрацию!");
             }
-            if (responce.Error != null && responce.Error.Length > 0)
+            if (response.Error != null && response.Error.Length > 0)
             {
-                throw new Exception(responce.Error);
+                throw new Exception(response.Error);
             }
         }
 
@@ -146,10 +146,10 @@ namespace IxveTec.Web
             }
 
             var requestPath = FormatGetRequest("updateUser", dictionary);
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
-            if (responce.Error != null && responce.Error.Length > 0)
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
+            if (response.Error != null && response.Error.Length > 0)
             {
-                throw new Exception(responce.Error);
+                throw new Exception(response.Error);
             }
         }
 
@@ -170,10 +170,10 @@ namespace IxveTec.Web
         {
             var dictionary = new Dictionary<string, string>() { { "email", email }, { "testid", testId }, { "cid", classId }, { isResultInPercent ? "percent" : "grade", grade } };
             var requestPath = FormatGetRequest("", dictionary);
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
-            if (responce.Error != null && responce.Error.Length > 0)
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string[]>>(WebDataProvider.GetString(requestPath));
+            if (response.Error != null && response.Error.Length > 0)
             {
-                throw new Exception(responce.Error);
+                throw new Exception(response.Error);
             }
         }
 
@@ -182,10 +182,10 @@ namespace IxveTec.Web
         {
             var dictionary = new Dictionary<string, string>() { { "email", email }, { "epubid", epubId } };
             var requestPath = FormatGetRequest("setView", dictionary);
-            var responce = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string>>(WebDataProvider.GetString(requestPath));
-            if (responce.Error != null && responce.Error.Length > 0)
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonResponseModel<string>>(WebDataProvider.GetString(requestPath));
+            if (response.Error != null && response.Error.Length > 0)
             {
-                throw new Exception(responce.Error);
+                throw new Exception(response.Error);
             }
         }
     }

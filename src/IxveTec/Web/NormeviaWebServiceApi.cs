@@ -156,10 +156,10 @@ namespace IxveTec.Web
 		public AuthorizationToken Login(string login, string password)
         {
             var requestPath = FormatGetRequest(API_V1, "user/login", new Dictionary<string, string>() { { "login", login }, { "pass", password } });
-            var responce = JsonConvert.DeserializeObject<CommonResponseModel<string>>(WebDataProvider.GetString(requestPath));
-            responce.ThrowIfError();
+            var response = JsonConvert.DeserializeObject<CommonResponseModel<string>>(WebDataProvider.GetString(requestPath));
+            response.ThrowIfError();
 
-            return new AuthorizationToken(responce.Data);
+            return new AuthorizationToken(response.Data);
         }
 
 		/// <summary>
@@ -168,10 +168,10 @@ namespace IxveTec.Web
 		public UserProfileResponse GetUser()
         {
             var request = FormatGetRequest(API_V1, "user/get");
-            var responce = JsonConvert.DeserializeObject<CommonResponseModel<UserProfileResponse>>(MakeGetRequestForText(request));
-            responce.ThrowIfError();
+            var response = JsonConvert.DeserializeObject<CommonResponseModel<UserProfileResponse>>(MakeGetRequestForText(request));
+            response.ThrowIfError();
 
-            return responce.Data;
+            return response.Data;
         }
 
 
@@ -199,8 +199,8 @@ namespace IxveTec.Web
             });
 
             var request = FormatGetRequest(API_V1, "user/register");
-            var responce = JsonConvert.DeserializeObject<CommonResponseModel<string>>(WebDataProvider.PostString(request, data));
-            responce.ThrowIfError();
+            var response = JsonConvert.DeserializeObject<CommonResponseModel<string>>(WebDataProvider.PostString(request, data));
+            response.ThrowIfError();
         }
 
 
@@ -213,9 +213,9 @@ namespace IxveTec.Web
 		public CheckCourseActivationResponse CheckLicense(string courseId, string deviceId)
         {
             var request = FormatGetRequest(API_V1, "license/check", new Dictionary<string, string>() { { "courseId", courseId }, { "deviceId", deviceId } });
-            var responce = JsonConvert.DeserializeObject<CommonResponseModel<CheckCourseActivationResponse>>(MakeGetRequestForText(request));
-            responce.ThrowIfError();
-            return responce.Data;
+            var response = JsonConvert.DeserializeObject<CommonResponseModel<CheckCourseActivationResponse>>(MakeGetRequestForText(request));
+            response.ThrowIfError();
+            return response.Data;
         }
 
 
@@ -228,8 +228,8 @@ namespace IxveTec.Web
         public void ActivateLicense(string activationCode)
         {
             var request = FormatGetRequest(API_V1, "license/activate", new Dictionary<string, string>() { { "code", activationCode } });
-            var responce = JsonConvert.DeserializeObject<CommonResponseModel<string>>(MakeGetRequestForText(request));
-            responce.ThrowIfError();
+            var response = JsonConvert.DeserializeObject<CommonResponseModel<string>>(MakeGetRequestForText(request));
+            response.ThrowIfError();
         }
 
 
@@ -242,15 +242,15 @@ namespace IxveTec.Web
         public void ActivatePackage(string activationCode)
         {
             var request = FormatGetRequest(API_V1, "package/activate", new Dictionary<string, string>() { { "code", activationCode } });
-            var responce = JsonConvert.DeserializeObject<CommonResponseModel<string>>(MakeGetRequestForText(request));
-            responce.ThrowIfError();
+            var response = JsonConvert.DeserializeObject<CommonResponseModel<string>>(MakeGetRequestForText(request));
+            response.ThrowIfError();
         }
 
         public void ActivateCode(string activationCode)
         {
             var request = FormatGetRequest(API_V1, "user/activate/code", new Dictionary<string, string>() { { "code", activationCode } });
-            var responce = JsonConvert.DeserializeObject<CommonResponseModel<string>>(MakeGetRequestForText(request));
-            responce.ThrowIfError();
+            var response = JsonConvert.DeserializeObject<CommonResponseModel<string>>(MakeGetRequestForText(request));
+            response.ThrowIfError();
         }
 
         /// <summary>
@@ -268,9 +268,9 @@ namespace IxveTec.Web
         public int CreateCustomerId()
         {
             var request = FormatGetRequest(API_V1, "user/customerId/create");
-            var responce = JsonConvert.DeserializeObject<CommonResponseModel<int>>(WebDataProvider.GetString(request));
-            responce.ThrowIfError();
-            return responce.Data;
+            var response = JsonConvert.DeserializeObject<CommonResponseModel<int>>(WebDataProvider.GetString(request));
+            response.ThrowIfError();
+            return response.Data;
         }
 
         /// <summary>

@@ -100,8 +100,8 @@ namespace AldeLia.UI.Controllers
                         var userLogin = result.UserLogin;
                         // Empty school or class lists become an empty string; otherwise the names
                         // are joined by the format helper.
-                        var schoolName = result.SchoolList.Length == 0 ? "" : TextFormatHelper.FromatStringArray(result.SchoolList.Select(x => x.Name).ToArray());
-                        var className = result.ClassList.Length == 0 ? "" : TextFormatHelper.FromatStringArray(result.ClassList.Select(x => x.Name).ToArray());
+                        var schoolName = result.SchoolList.Length == 0 ? "" : TextFormatHelper.FormatStringArray(result.SchoolList.Select(x => x.Name).ToArray());
+                        var className = result.ClassList.Length == 0 ? "" : TextFormatHelper.FormatStringArray(result.ClassList.Select(x => x.Name).ToArray());
                         var email = (result.Email ?? "");
                         // Addresses ending in this domain, compared in lower case, are shown as
                         // blank, so only other e-mails appear on the profile.

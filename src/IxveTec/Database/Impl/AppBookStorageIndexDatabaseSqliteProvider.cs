@@ -30,7 +30,7 @@ namespace IxveTec.Database.Impl
                             connection.Commit();
                         }
 
-                        WriteCurrendDbVersion(new Version(1, 0));
+                        WriteCurrentDbVersion(new Version(1, 0));
                     }
                     return true;
             }

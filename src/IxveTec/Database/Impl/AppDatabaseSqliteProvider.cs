@@ -42,7 +42,7 @@ namespace IxveTec.Database.Impl
                             connection.Commit();
                         }
 
-                        WriteCurrendDbVersion(new Version(1, 0));
+                        WriteCurrentDbVersion(new Version(1, 0));
                     }
                     return true;
                 
@@ -54,7 +54,7 @@ namespace IxveTec.Database.Impl
                             connection.CreateTable<BriefcaseTable>();
                         }
 
-                        WriteCurrendDbVersion(new Version(1, 1));
+                        WriteCurrentDbVersion(new Version(1, 1));
                     }
                     return true;
             }

@@ -84,7 +84,7 @@ namespace IxveTec.Database.Impl
                         connection.CreateTable<ValuesTable>();
                     }
                     // Изначало была пустая БД. Пишем версию = 0.0 - она была пустой.
-                    WriteCurrendDbVersion(currentDbVersion);
+                    WriteCurrentDbVersion(currentDbVersion);
                 }
                 else
                 {
@@ -145,7 +145,7 @@ namespace IxveTec.Database.Impl
         }
 
         // Запись текущей версии БД
-        protected void WriteCurrendDbVersion(Version version)
+        protected void WriteCurrentDbVersion(Version version)
         {
             using (var connection = this.GetConnection())
             {

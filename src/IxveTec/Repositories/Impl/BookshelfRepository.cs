@@ -71,9 +71,9 @@ namespace IxveTec.Repositories.Impl
                                  select archiveModel.CourseId).ToList();                                  
 
             // Only the one course currently downloading is flagged.
-            if (this.DownloaderService.CurrentCourceId != null)
+            if (this.DownloaderService.CurrentCourseId != null)
             {
-                downloadingList.Add(this.DownloaderService.CurrentCourceId);
+                downloadingList.Add(this.DownloaderService.CurrentCourseId);
             }
 
             // Stored books are deduplicated by CourseId, so two stored files of one course show
@@ -118,11 +118,11 @@ namespace IxveTec.Repositories.Impl
             return allItems;
         }
 
-        private List<CousesListItemModel> GetAllItems(bool forseRefresh = false)
+        private List<CousesListItemModel> GetAllItems(bool forceRefresh = false)
         {       
             List<CousesListItemModel> allItems;
             // Rebuilds when asked, when nothing is cached, or when the cached list was collected.
-            if (forseRefresh || this.ItemsListCache == null ||
+            if (forceRefresh || this.ItemsListCache == null ||
                                 !(this.ItemsListCache.TryGetTarget(out allItems)))
             {
                 allItems = this.GetAllItemsFromRepository();
@@ -132,10 +132,10 @@ namespace IxveTec.Repositories.Impl
             return allItems;
         }
 
-        private List<CousesListItemModel> FindItems(BookshelfRepositorySearchQuery query, bool forseRefresh = true)
+        private List<CousesListItemModel> FindItems(BookshelfRepositorySearchQuery query, bool forceRefresh = true)
         {
 
-            var items = this.GetAllItems(forseRefresh);
+            var items = this.GetAllItems(forceRefresh);
             // A null or empty query returns the whole list unfiltered.
             if (query != null && query.TextQuery != null && query.TextQuery.Length > 0)
             {
@@ -184,7 +184,7 @@ namespace IxveTec.Repositories.Impl
             return Task.Run(() => GetAllItemsFromRepository());
         }
 
-        public IObservable<List<CousesListItemModel>> GetAll(bool forseRefresh = true)
+        public IObservable<List<CousesListItemModel>> GetAll(bool forceRefresh = true)
         {
             
             // The list is built on a worker thread each time someone subscribes, and one list is
@@ -195,7 +195,7 @@ namespace IxveTec.Repositories.Impl
                 {
                     try
                     {
-                        subscriber.OnNext(this.GetAllItems(forseRefresh) ?? (new List<CousesListItemModel>()));
+                        subscriber.OnNext(this.GetAllItems(forceRefresh) ?? (new List<CousesListItemModel>()));
                     }
                     catch (Exception ex)
                     {
@@ -211,7 +211,7 @@ namespace IxveTec.Repositories.Impl
             });
         }
 
-        public IObservable<List<CousesListItemModel>> Find(BookshelfRepositorySearchQuery query, bool forseRefresh = true)
+        public IObservable<List<CousesListItemModel>> Find(BookshelfRepositorySearchQuery query, bool forceRefresh = true)
         {
             return Observable.Create<List<CousesListItemModel>>(subscriber =>
             {
@@ -219,7 +219,7 @@ namespace IxveTec.Repositories.Impl
                 {
                     try
                     {
-                        subscriber.OnNext(this.FindItems(query, forseRefresh) ?? (new List<CousesListItemModel>()));
+                        subscriber.OnNext(this.FindItems(query, forceRefresh) ?? (new List<CousesListItemModel>()));
                     }
                     catch (Exception ex)
                     {

@@ -9,10 +9,10 @@ namespace IxveTec.Services.Compression
     /// </summary>
     public interface ICompressionFactory
     {
-        IArchiveReader OpenArchive(Stream stream, string pasword = null);
+        IArchiveReader OpenArchive(Stream stream, string password = null);
 
-        IArchiveReader OpenArchive(string archivePath, string pasword = null);
+        IArchiveReader OpenArchive(string archivePath, string password = null);
 
-        IArchiveReader OpenArchive(FileSystemStorageItem storageItem, string pasword = null);
+        IArchiveReader OpenArchive(FileSystemStorageItem storageItem, string password = null);
     }
 }

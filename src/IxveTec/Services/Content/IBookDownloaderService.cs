@@ -11,7 +11,7 @@ namespace IxveTec.Services.Content
         /// Идентификатор обрабатываемого курса
         /// </summary>
         /// <value></value>
-        string CurrentCourceId { get; }
+        string CurrentCourseId { get; }
 
         BookDownloaderServiceStatesEnum State { get; }
 
@@ -27,7 +27,7 @@ namespace IxveTec.Services.Content
         /// <value></value>
         IObservable<Models.Events.BookDownloaderServiceEventArgs> EventsObservable { get; }
 
-        void StartBookDownload(string courceId);
+        void StartBookDownload(string courseId);
 
         void Stop();
     }

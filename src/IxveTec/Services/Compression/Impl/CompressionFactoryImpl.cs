@@ -14,19 +14,19 @@ namespace IxveTec.Services.Compression.Impl
 
         }
 
-        public IArchiveReader OpenArchive(Stream stream, string pasword = null)
+        public IArchiveReader OpenArchive(Stream stream, string password = null)
         {
-            return new SharpCompressReader(stream, pasword);
+            return new SharpCompressReader(stream, password);
         }
 
-        public IArchiveReader OpenArchive(string archivePath, string pasword = null)
+        public IArchiveReader OpenArchive(string archivePath, string password = null)
         {
-            return new SharpCompressReader(archivePath, pasword);
+            return new SharpCompressReader(archivePath, password);
         }
 
-        public IArchiveReader OpenArchive(FileSystemStorageItem storageItem, string pasword = null)
+        public IArchiveReader OpenArchive(FileSystemStorageItem storageItem, string password = null)
         {
-            return new SharpCompressReader(storageItem, pasword);
+            return new SharpCompressReader(storageItem, password);
         }
     }
 }

@@ -27,54 +27,54 @@ namespace IxveTec.Services.Compression.Impl
             this.Password = password;
         }
 
-        public SharpCompressReader(Stream stream, string pasword = null) : this(pasword)
+        public SharpCompressReader(Stream stream, string password = null) : this(password)
         {
-            this.Initialize(stream, pasword);
+            this.Initialize(stream, password);
         }
 
-        public SharpCompressReader(string archivePath, string pasword = null) : this(pasword)
+        public SharpCompressReader(string archivePath, string password = null) : this(password)
         {           
-            this.Initialize(archivePath, pasword);            
+            this.Initialize(archivePath, password);            
         }
 
-        public SharpCompressReader(FileSystemStorageItem storageItem, string pasword = null) : this(pasword)
+        public SharpCompressReader(FileSystemStorageItem storageItem, string password = null) : this(password)
         {
-            this.Initialize(storageItem, pasword);
+            this.Initialize(storageItem, password);
         }
 
         /// <summary>
         /// A reader wraps one archive only; a second initialization throws.
         /// </summary>
-        private void Initialize(Stream stream, string pasword = null)
+        private void Initialize(Stream stream, string password = null)
         {
             if (this.InputStream != null)
             {
                 throw new MethodAccessException();
             }
             this.InputStream = stream;
-            this.Password = pasword;
-            this.Arch = ZipArchive.Open(stream, new SharpCompress.Readers.ReaderOptions { Password = pasword });
+            this.Password = password;
+            this.Arch = ZipArchive.Open(stream, new SharpCompress.Readers.ReaderOptions { Password = password });
             this.Disposables.Push(this.Arch);
         }
 
-        private void Initialize(string archivePath, string pasword = null)
+        private void Initialize(string archivePath, string password = null)
         {
             // Opened with FileShare.Read so other readers can open the same archive at the same
             // time.
             var file = File.Open(archivePath, FileMode.Open, FileAccess.Read, FileShare.Read);
             // Pushed before the archive, so Dispose closes the archive before the file under it.
             this.Disposables.Push(file);
-            this.Initialize(file, pasword);
+            this.Initialize(file, password);
         }
 
-        private void Initialize(FileSystemStorageItem storageItem, string pasword = null)
+        private void Initialize(FileSystemStorageItem storageItem, string password = null)
         {
             if (storageItem == null)
             {
                 throw new FileNotFoundException();
             }
             // Storage items are read by their full path.
-            this.Initialize(storageItem.FullName, pasword);
+            this.Initialize(storageItem.FullName, password);
         }
 
 

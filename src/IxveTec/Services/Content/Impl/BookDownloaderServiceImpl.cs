@@ -19,7 +19,7 @@ namespace IxveTec.Services.Content.Impl
     /// </summary>
     public class BookDownloaderServiceImpl : IBookDownloaderService
     {
-        public string CurrentCourceId { get; private set; }
+        public string CurrentCourseId { get; private set; }
 
         public bool IsServiceRunning
         {
@@ -54,7 +54,7 @@ namespace IxveTec.Services.Content.Impl
                 this._state = value;
                 this.ServiceEventsSubject.OnNext
                 (
-                    new BookDownloaderServiceEventArgs(this._state, this.CurrentCourceId)
+                    new BookDownloaderServiceEventArgs(this._state, this.CurrentCourseId)
                 );
             }
         }
@@ -111,11 +111,11 @@ namespace IxveTec.Services.Content.Impl
         /// Replaces any stored copy of the book with a fresh download, keeping the bytes in a temp
         /// file until the download completes.
         /// </summary>
-        private void DownloadBook(CancellationToken token, string courceId, Action<long, long> onProgress)
+        private void DownloadBook(CancellationToken token, string courseId, Action<long, long> onProgress)
         {
             token.ThrowIfCancellationRequested();       
             var bookInfo = this.IndexRepo.GetAllByItemSource(BookIndexRepositoryItemSourceEnum.webService)
-                              .Where(x => x.CourseId == courceId)
+                              .Where(x => x.CourseId == courseId)
                               .FirstOrDefault();
             // Only books indexed from the web service can be downloaded.
             if (bookInfo == null)
@@ -123,13 +123,13 @@ namespace IxveTec.Services.Content.Impl
                 throw new BookNotFoundException();
             }
 
-            FileSystemStorageItem storageBookEntry = this.FileSystemStorage.FindStorageItemById(courceId, FileSystemCacheSection.bookStorage, "");
+            FileSystemStorageItem storageBookEntry = this.FileSystemStorage.FindStorageItemById(courseId, FileSystemCacheSection.bookStorage, "");
             if (storageBookEntry != null)
             {
                 storageBookEntry.Delete();
             }
 
-            string tempFileName = this.GetTempDownloadFileName(courceId);
+            string tempFileName = this.GetTempDownloadFileName(courseId);
             storageBookEntry = this.FileSystemStorage
                                     .FindStorageItemByFullName(tempFileName, FileSystemCacheSection.bookStorage);
             // An existing temp file is reused so the download resumes from its length.
@@ -143,7 +143,7 @@ namespace IxveTec.Services.Content.Impl
 
             // Renaming happens only after DownloadFile returns without throwing, so the final name
             // never points at a partial archive.
-            storageBookEntry.Rename(courceId);
+            storageBookEntry.Rename(courseId);
         }
 
         public BookDownloaderServiceImpl
@@ -171,12 +171,12 @@ namespace IxveTec.Services.Content.Impl
             });
         }
 
-        private Task DownloadBookAsync(CancellationToken token, string courceId, Action<long, long> onProgress)
+        private Task DownloadBookAsync(CancellationToken token, string courseId, Action<long, long> onProgress)
         {
             return Task.
                     Run(() => 
                     {
-                        this.DownloadBook(token, courceId, onProgress);
+                        this.DownloadBook(token, courseId, onProgress);
                     });
         }
 
@@ -184,7 +184,7 @@ namespace IxveTec.Services.Content.Impl
         /// async void: callers cannot await it; results and errors arrive only as events. A call
         /// while a download runs is ignored.
         /// </summary>
-        public async void StartBookDownload(string courceId)
+        public async void StartBookDownload(string courseId)
         {           
             if (this.IsServiceRunning)
             {
@@ -196,13 +196,13 @@ namespace IxveTec.Services.Content.Impl
                 // Token source and id are set before the preparing state is published, so
                 // subscribers see the id in that event.
                 this.TokenSource = new CancellationTokenSource();
-                this.CurrentCourceId = courceId;
+                this.CurrentCourseId = courseId;
                 this.State = BookDownloaderServiceStatesEnum.preparing;
-                await this.DownloadBookAsync(this.TokenSource.Token, courceId, 
+                await this.DownloadBookAsync(this.TokenSource.Token, courseId, 
                                                 (long total, long current) =>
                                                 {
                                                     this.ServiceEventsSubject.OnNext(
-                                                        new BookDownloaderServiceEventArgs(total, current, courceId));
+                                                        new BookDownloaderServiceEventArgs(total, current, courseId));
                                                 });
                 this.State = BookDownloaderServiceStatesEnum.finished;
             }
@@ -210,14 +210,14 @@ namespace IxveTec.Services.Content.Impl
             {                
                 // Any failure, including cancellation, is published as an error event and not
                 // rethrown.
-                this.ServiceEventsSubject.OnNext(new BookDownloaderServiceEventArgs(ex, courceId));
+                this.ServiceEventsSubject.OnNext(new BookDownloaderServiceEventArgs(ex, courseId));
             }
             finally
             {
                 // Cleared before the idle event, so IsServiceRunning is already false when
                 // subscribers receive it.
                 this.TokenSource = null;
-                this.CurrentCourceId = null;
+                this.CurrentCourseId = null;
                 this.State = BookDownloaderServiceStatesEnum.idle;
             }          
         }
