@@ -81,7 +81,7 @@ namespace AldeLia.Handlers
                         title     = items[i].Title;
                         actionKey = items[i].ActionKey;
                         // Each row is 46 px high. With 3 items the panel height is 138.
-                        height    = (i + 1) * 46;
+                        height    = (i + 1) * MoreMenuViewItem.ITEM_HEIGHT;
                     }
                     
                     MoreMenuViewCache[i].SetText(title);
@@ -257,8 +257,8 @@ namespace AldeLia.Handlers
 
             // These tags exempt the menu icons from the click filter, so their own Click can
             // toggle the menu without it being closed first.
-            _MainForm.IconMainMenu.Tag = new String[]{"CLICK_SKIP"};
-            _MainForm.IconMoreMenu.Tag = new String[]{"CLICK_SKIP"};
+            _MainForm.IconMainMenu.Tag = new String[]{AppConsts.CLICK_SKIP};
+            _MainForm.IconMoreMenu.Tag = new String[]{AppConsts.CLICK_SKIP};
             
             _MainForm.IconMainMenu.Click += (sndr, evnt) =>
             {
@@ -365,7 +365,7 @@ namespace AldeLia.Handlers
             
             if (senderControl != null && senderControl.Tag != null)
             {
-                if (((String[])senderControl.Tag).ToList().Exists(x => x == "CLICK_SKIP"))
+                if (((String[])senderControl.Tag).ToList().Exists(x => x == AppConsts.CLICK_SKIP))
                 {
                     return false;
                 }

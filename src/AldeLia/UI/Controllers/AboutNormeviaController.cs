@@ -35,7 +35,7 @@ namespace AldeLia.UI.Controllers
         {
             if (!IsActive) return;
 
-            if (command == "NAVIGATE_BACK")
+            if (command == UiEventsHandler.ACTION_BACK_BUTTON_CLICKED)
             {
                 Parent.OnAboutNormeviaControllerNavigateBack();
             }

@@ -62,7 +62,7 @@ namespace AldeLia.UI.Controllers
 		{
 			if (!IsActive) return;
 
-			if (command == "BOOKMARK_CLICK")
+			if (command == Handlers.ScriptingHandler.ACTION_BOOKMARK_CLICK)
 			{
 				try
 				{
@@ -78,7 +78,7 @@ namespace AldeLia.UI.Controllers
 				return;
 			}
 
-			if (command == "NAVIGATE_BACK")
+			if (command == Handlers.UiEventsHandler.ACTION_BACK_BUTTON_CLICKED)
 			{
 				Parent?.OnShowBookshelfButtonClick();
 				return;

@@ -36,7 +36,7 @@ namespace AldeLia.UI.Controllers
 
             switch (command)
             {
-                case "SUBMIT":
+                case ScriptingHandler.ACTION_SUBMIT:
                     try
                     {
                         var data_obj = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeActivationSubmit>(data);
@@ -50,7 +50,7 @@ namespace AldeLia.UI.Controllers
                         Parent.ErrorText = ex.Message;
                     }
                     break;
-                case "NAVIGATE_BACK":
+                case UiEventsHandler.ACTION_BACK_BUTTON_CLICKED:
                     Parent.OnCodeActivationControllerNavigateBack();
                     break;
             }

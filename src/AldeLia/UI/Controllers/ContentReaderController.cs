@@ -23,9 +23,9 @@ namespace AldeLia.UI.Controllers
 		/// </summary>
 		private List<MoreMenuListItem> MoreMenuList = new List<MoreMenuListItem>
 		{
-			new MoreMenuListItem("В начало", "READER_MI_GOTO_HOME"),
-			new MoreMenuListItem("Содержание", "READER_MI_GOTO_TOC"),
-			new MoreMenuListItem("Поиск", "READER_MI_FIND_TEXT"),
+			new MoreMenuListItem("В начало", Handlers.UiEventsHandler.READER_MI_GOTO_HOME),
+			new MoreMenuListItem("Содержание", Handlers.UiEventsHandler.READER_MI_GOTO_TOC),
+			new MoreMenuListItem("Поиск", Handlers.UiEventsHandler.READER_MI_FIND_TEXT),
 		};
 
 		/// <summary>
@@ -40,14 +40,14 @@ namespace AldeLia.UI.Controllers
 					Resources.ic_bookmark_border_white_36dp_1x,
 					Resources.ic_bookmark_white_36dp_1x,
 				},
-				"READER_MI_ADD_BOOKMARK"
+				Handlers.UiEventsHandler.READER_MI_ADD_BOOKMARK
 			),
 			new TitleBarIconsListItem(
 				new List<Bitmap>
 				{
 					Resources.ic_zoom_in_white_36dp_1x
 				},
-				"READER_SHOW_ZOOM_DLG"
+				Handlers.UiEventsHandler.READER_SHOW_ZOOM_DLG
 			),
 		};
 
@@ -164,7 +164,7 @@ namespace AldeLia.UI.Controllers
 
 		private void OnInitializeContentData(ContentReaderPageViewDataModel model)
 		{
-			WebView.InvokeScript("initializeContentPageData", new string[] {
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_INITIALIZE_CONTENT_PAGE_DATA, new string[] {
 				Newtonsoft.Json.JsonConvert.SerializeObject(model)
 			});
 		}
@@ -179,7 +179,7 @@ namespace AldeLia.UI.Controllers
 			// The bottom bar appears only for a valid position in a book with more than one page.
 			bool isBarVisible = ContentReader.CurrentSpinePosition >= 0 && 
 				ContentReader.SpineItemsCount > 1;
-			WebView.InvokeScript("normeviaAppSetReaderControlsVisibility", new object[] { isBarVisible });
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_SET_READER_CONTROLS_VISIBILITY, new object[] { isBarVisible });
 		}
 
 		private void BeginNewTextSearch(string searchText)
@@ -217,7 +217,7 @@ namespace AldeLia.UI.Controllers
 
 		private void ExecScriptHighlight(TextSearchDirection direction)
 		{
-			WebView.InvokeScript("normeviaAppReaderHighlightSearchText", new Object[] {
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_HIGHLIGHT_SEARCH_TEXT, new Object[] {
 				ContentReader.SearchText.Trim(),
 				direction == TextSearchDirection.backwardFromPrevious
 			});
@@ -225,24 +225,24 @@ namespace AldeLia.UI.Controllers
 
 		private void ExecScriptScrollToResult(int id)
 		{
-			WebView.InvokeScript("normeviaAppReaderScrollToSearchResult", new Object[] { id });
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_SCROLL_TO_SEARCH_RESULT, new Object[] { id });
 		}
 
 		private void ExecScriptResetMarks()
 		{
-			WebView.InvokeScript("normeviaAppReaderResetSearchMarkers", null);
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_RESET_SEARCH_MARKERS, null);
 		}
 
 		private void ExecScriptGoNextResult(bool isBackward)
 		{
-			WebView.InvokeScript("normeviaAppReaderGoToNextSearchResult", new Object[] { isBackward });
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_GO_TO_NEXT_SEARCH_RESULT, new Object[] { isBackward });
 		}
 
 		private void ScrollToDataTestLink(string dataTestId)
 		{
 			if (!IsActive) return;
 
-			WebView.InvokeScript("scrollToDataTestLink", new Object[] { dataTestId });
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_CONTENT_READER_SCROLL_TO_DATA_TEST_LINK, new Object[] { dataTestId });
 		}
 
 		private void ZoomPage(double value)
@@ -270,7 +270,7 @@ namespace AldeLia.UI.Controllers
 
             switch (command)
             {
-                case "READER_CURSOR_MOVED":
+                case Handlers.ScriptingHandler.ACTION_READER_CURSOR_MOVED:
                     try
                     {
                         var data_obj = Newtonsoft.Json.JsonConvert.DeserializeObject<ReaderSearch>(data);
@@ -280,7 +280,7 @@ namespace AldeLia.UI.Controllers
                         Parent.ErrorText = ex.Message;
                     }
                     break;
-                case "READER_SET_SEARCH_RESULTS_COUNT":
+                case Handlers.ScriptingHandler.ACTION_READER_SET_SEARCH_RESULTS_COUNT:
                     try
                     {
                         var data_obj = Newtonsoft.Json.JsonConvert.DeserializeObject<ReaderSearch>(data);
@@ -291,7 +291,7 @@ namespace AldeLia.UI.Controllers
                         Parent.ErrorText = ex.Message;
                     }
                     break;
-                case "READER_CURSOR_REACHED_BORDER":
+                case Handlers.ScriptingHandler.ACTION_READER_CURSOR_REACHED_BORDER:
                     try
                     {
                         var data_obj = Newtonsoft.Json.JsonConvert.DeserializeObject<ReaderSearch>(data);
@@ -315,29 +315,29 @@ namespace AldeLia.UI.Controllers
                         Parent.ErrorText = ex.Message;
                     }
                     break;
-                case "READER_MI_ADD_BOOKMARK":
+                case Handlers.UiEventsHandler.READER_MI_ADD_BOOKMARK:
                     WebViewOnIconBookmarkClick();
                     break;
-                case "READER_MI_GOTO_HOME":
+                case Handlers.UiEventsHandler.READER_MI_GOTO_HOME:
                     WebViewOnReaderMenuGoToHome();
                     break;
-                case "READER_MI_GOTO_TOC":
+                case Handlers.UiEventsHandler.READER_MI_GOTO_TOC:
                     WebViewOnReaderMenuGoToToc();
                     break;
-                case "READER_MI_FIND_TEXT":
+                case Handlers.UiEventsHandler.READER_MI_FIND_TEXT:
                     WebViewOnReaderMenuFindText();
                     break;
-                case "READER_MI_FULLSCREEN":
+                case Handlers.UiEventsHandler.READER_MI_FULLSCREEN:
                     break;
-                case "READER_MI_GOTO_PAGE_MARKER":
+                case Handlers.UiEventsHandler.READER_MI_GOTO_PAGE_MARKER:
                     break;
-                case "READER_NAV_NEXT":
+                case Handlers.UiEventsHandler.READER_NAV_NEXT:
                     MenuOnNavigationNext();
                     break;
-                case "READER_NAV_PREVIOUS":
+                case Handlers.UiEventsHandler.READER_NAV_PREVIOUS:
                     MenuOnNavigationPrevious();
                     break;
-                case "ACTION_SUBMIT_CONTENT_TASK":
+                case Handlers.ScriptingHandler.ACTION_SUBMIT_CONTENT_TASK:
                     try
                     {
                         var data_obj = Newtonsoft.Json.JsonConvert.DeserializeObject<SubmitContentTaskData>(data);
@@ -349,7 +349,7 @@ namespace AldeLia.UI.Controllers
                         Parent.ErrorText = ex.Message;
                     }
                     break;
-                case "READER_SUBMIT_CONTENT_PAGE_VIEW":
+                case Handlers.UiEventsHandler.READER_SUBMIT_CONTENT_PAGE_VIEW:
                     try
                     {
                         var data_obj = Newtonsoft.Json.JsonConvert.DeserializeObject<SubmitContentPageViewModel>(data);
@@ -361,10 +361,10 @@ namespace AldeLia.UI.Controllers
                         Parent.ErrorText = ex.Message;
                     }
                     break;
-                case "READER_SHOW_ZOOM_DLG":
+                case Handlers.UiEventsHandler.READER_SHOW_ZOOM_DLG:
                     Parent.IsReaderZoomDlgVisible = true;
                     break;
-                case "NAVIGATE_BACK":
+                case Handlers.UiEventsHandler.ACTION_BACK_BUTTON_CLICKED:
                     Parent?.OnShowBookshelfButtonClick();
                     break;
             }
@@ -501,8 +501,8 @@ namespace AldeLia.UI.Controllers
 			WebView.InjectScript(Resources.JS_initializeContentPageData);
 			WebView.InjectScript(Resources.app_scroll_to_data_test_link_js);
 
-			WebView.InvokeScript("setGradeListener", new Object[0]);
-			WebView.InvokeScript("setContentPageScrollListener", new Object[0]);
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_CONTENT_READER_SET_GRADE_LISTENER, new Object[0]);
+			WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_SET_CONTENT_PAGE_SCROLL_LISTENER, new Object[0]);
 			ContentReader.OnDocumentReadyEvent(WebView.GetCurrentUrl());
 
 			// The page counter is shown 1-based, for example position 0 of 12 displays "1 (12)".

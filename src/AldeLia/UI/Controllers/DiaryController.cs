@@ -20,7 +20,7 @@ namespace AldeLia.UI.Controllers
 
 		private List<MoreMenuListItem> MoreMenuList = new List<MoreMenuListItem>
 		{
-			new MoreMenuListItem("Выбрать период", "DIARY_CHOOSE_PERIOD"),
+			new MoreMenuListItem("Выбрать период", Handlers.ScriptingHandler.ACTION_DIARY_CHOOSE_PERIOD),
 		};
 
 		private Handlers.IWebViewHandler WebView;
@@ -62,7 +62,7 @@ namespace AldeLia.UI.Controllers
 			Parent.OnDiaryControllerRequestItems(DateFrom, DateTo, (result) => {
 				if (result == null || result.DiaryItems == null) return;
 
-				WebView.InvokeScript("setDiaryUserInfo", new string[] {
+				WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_SET_DIARY_USER_INFO, new string[] {
 					String.Format("Ученик: {0}", result.UserName) } );
 				// The container is cleared before items are injected, so a second request for a
 				// new period replaces the list instead of appending to it.
@@ -84,7 +84,7 @@ namespace AldeLia.UI.Controllers
 		{
 			if (!IsActive) return;
 
-			if (command == "DIARY_TASK_CLICK")
+			if (command == Handlers.ScriptingHandler.ACTION_DIARY_TASK_CLICK)
 			{
 				try
 				{
@@ -98,7 +98,7 @@ namespace AldeLia.UI.Controllers
 				return;
 			}
 
-			if (command == "DIARY_CHOOSE_PERIOD")
+			if (command == Handlers.ScriptingHandler.ACTION_DIARY_CHOOSE_PERIOD)
 			{
 				try
 				{
@@ -117,7 +117,7 @@ namespace AldeLia.UI.Controllers
 				return;
 			}
 
-			if (command == "NAVIGATE_BACK")
+			if (command == Handlers.UiEventsHandler.ACTION_BACK_BUTTON_CLICKED)
 			{
 				Parent?.OnShowBookshelfButtonClick();
 				return;

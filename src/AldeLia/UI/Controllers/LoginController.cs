@@ -44,7 +44,7 @@ namespace AldeLia.UI.Controllers
 		{
 			if (!IsActive) return;
 
-			if (command == "SUBMIT")
+			if (command == Handlers.ScriptingHandler.ACTION_SUBMIT)
 			{
 				try
 				{
@@ -60,7 +60,7 @@ namespace AldeLia.UI.Controllers
 				return;
 			}
 
-			if (command == "NAVIGATE_BACK")
+			if (command == Handlers.ScriptingHandler.ACTION_NAVIGATE_BACK)
 			{
 				Parent.OnLoginControllerNavigateBack();
 				return;

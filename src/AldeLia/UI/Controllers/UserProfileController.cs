@@ -74,10 +74,10 @@ namespace AldeLia.UI.Controllers
 
             switch (command)
             {
-                case "LOGOUT":
+                case ScriptingHandler.ACTION_LOGOUT:
                     Parent.OnUserProfileFragmentLogout();
                     break;
-                case "NAVIGATE_BACK":
+                case UiEventsHandler.ACTION_BACK_BUTTON_CLICKED:
                     // Back navigation always goes to the bookshelf, whatever screen came before.
                     Parent?.OnShowBookshelfButtonClick();
                     break;
@@ -120,7 +120,7 @@ namespace AldeLia.UI.Controllers
 
                         // The model is passed as one JSON string argument; the page script is
                         // expected to parse it.
-                        WebView.InvokeScript("setFormData",
+                        WebView.InvokeScript(ScriptingHandler.SCRIPT_SET_FORM_DATA,
                             JsonConvert.SerializeObject(model));
                     }
                     );

@@ -57,7 +57,7 @@ namespace AldeLia.UI.Controllers
 				string result = Newtonsoft.Json.JsonConvert.SerializeObject(model);
 				// The id is stored before it is sent to the page, so a submit afterwards uses the
 				// same value the form received.
-				WebView.InvokeScript("setFormData", new string[] { result });
+				WebView.InvokeScript(Handlers.ScriptingHandler.SCRIPT_SET_FORM_DATA, new string[] { result });
 			});
 		}
 
@@ -65,12 +65,12 @@ namespace AldeLia.UI.Controllers
 		{
 			if (!IsActive) return;
 
-			if (command == "REQUEST_DATA")
+			if (command == Handlers.ScriptingHandler.ACTION_REQUEST_DATA)
 			{
 				return;
 			}
 
-			if (command == "SUBMIT")
+			if (command == Handlers.ScriptingHandler.ACTION_SUBMIT)
 			{
 				try
 				{
@@ -87,7 +87,7 @@ namespace AldeLia.UI.Controllers
 				return;
 			}
 
-			if (command == "NAVIGATE_BACK")
+			if (command == Handlers.ScriptingHandler.ACTION_NAVIGATE_BACK)
 			{
 				Parent.OnUserRegisterControllerNavigateBack();
 				return;

@@ -71,10 +71,10 @@ namespace AldeLia.UI.Controllers
 
             switch (command)
             {
-                case "REGISTRATION":
+                case ScriptingHandler.ACTION_REGISTRATION:
                     Parent.OnWelcomeControllerRegisterUserClick(); 
                     break;
-                case "AUTHORIZATION":
+                case ScriptingHandler.ACTION_AUTHORIZATION:
                     Parent.OnWelcomeControllerAuthorizationClick();                    
                     break;
             }

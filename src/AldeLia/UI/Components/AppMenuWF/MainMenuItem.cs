@@ -29,7 +29,7 @@ namespace AldeLia.UI.Components.AppMenuWF
                 hostHeight = (item.Bottom > hostHeight) ? item.Bottom : hostHeight;
 
             panel = new Panel();
-            panel.Tag = new string[] { "CLICK_SKIP" };
+            panel.Tag = new string[] { AppConsts.CLICK_SKIP };
             panel.Top = hostHeight + 5;
             panel.Width = host.Width;
             panel.Height = 46;
@@ -42,7 +42,7 @@ namespace AldeLia.UI.Components.AppMenuWF
             };
 
             picture = new PictureBox();
-            picture.Tag = new string[] { "CLICK_SKIP" };
+            picture.Tag = new string[] { AppConsts.CLICK_SKIP };
             picture.Image = image;
             picture.Width = 36;
             picture.Height = 36;
@@ -54,7 +54,7 @@ namespace AldeLia.UI.Components.AppMenuWF
             panel.Controls.Add(picture);
 
             label = new Label();
-            label.Tag = new string[] { "CLICK_SKIP" };
+            label.Tag = new string[] { AppConsts.CLICK_SKIP };
             label.AutoSize = true;
             label.Text = caption;
             label.Top = 7;

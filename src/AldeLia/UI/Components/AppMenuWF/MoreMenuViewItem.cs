@@ -27,7 +27,7 @@ namespace AldeLia.UI.Components.AppMenuWF
                 hostHeight = (item.Bottom > hostHeight) ? item.Bottom : hostHeight;
 
             panel = new Panel();
-            panel.Tag = new string[] { "CLICK_SKIP" }; ;
+            panel.Tag = new string[] { AppConsts.CLICK_SKIP };
             panel.Top = hostHeight;
             panel.Width = host.Width;
             panel.Height = ITEM_HEIGHT;
@@ -38,7 +38,7 @@ namespace AldeLia.UI.Components.AppMenuWF
             };
 
             label = new Label();
-            label.Tag = new string[] { "CLICK_SKIP" }; ;
+            label.Tag = new string[] { AppConsts.CLICK_SKIP };
             label.AutoSize = true;
             label.Text = caption;
             label.Top = 7;

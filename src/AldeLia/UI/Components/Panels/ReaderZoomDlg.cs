@@ -102,7 +102,7 @@ namespace AldeLia.UI.Components.Panels
             HostForm = host;
 
             pnDlg = new Panel();
-            pnDlg.Tag = new string[] { "CLICK_SKIP" };
+            pnDlg.Tag = new string[] { AppConsts.CLICK_SKIP };
             // Parenting to the form lets the panel overlay other content. BringToFront in
             // UpdatePosition keeps it on top.
             pnDlg.Parent = host;
@@ -115,7 +115,7 @@ namespace AldeLia.UI.Components.Panels
             UpdatePosition();
 
             btnZoomIn = new Button();
-            btnZoomIn.Tag = new string[] { "CLICK_SKIP" };
+            btnZoomIn.Tag = new string[] { AppConsts.CLICK_SKIP };
             btnZoomIn.Parent = pnDlg;
             btnZoomIn.Width = 29;
             btnZoomIn.Height = 29;
@@ -129,7 +129,7 @@ namespace AldeLia.UI.Components.Panels
             };
 
             btnZoomOut = new Button();
-            btnZoomOut.Tag = new string[] { "CLICK_SKIP" };
+            btnZoomOut.Tag = new string[] { AppConsts.CLICK_SKIP };
             btnZoomOut.Parent = pnDlg;
             btnZoomOut.Width = 29;
             btnZoomOut.Height = 29;
@@ -142,7 +142,7 @@ namespace AldeLia.UI.Components.Panels
             };
 
             lbValue = new Label();
-            lbValue.Tag = new string[] { "CLICK_SKIP" };
+            lbValue.Tag = new string[] { AppConsts.CLICK_SKIP };
             lbValue.Parent = pnDlg;
             lbValue.Left = 51;
             lbValue.Top = 12;

@@ -191,10 +191,10 @@ namespace AldeLia.UI.Controllers.BookList
                 return;
             switch (command)
             {
-                case "BOOK_LIST_SEARCH_TEXT_CHANGED":
+                case ScriptingHandler.ACTION_BOOK_LIST_SEARCH_TEXT_CHANGED:
 
                     break;
-                case "BOOK_LIST_SEARCH_SUBMIT":
+                case ScriptingHandler.ACTION_BOOK_LIST_SEARCH_SUBMIT:
                     try
                     {
                         var model = JsonConvert.DeserializeObject<BookSearchQuery>(data);
@@ -207,7 +207,7 @@ namespace AldeLia.UI.Controllers.BookList
                     }
                     catch { }
                     break; 
-                case "BOOK_CLICK":
+                case ScriptingHandler.ACTION_BOOK_CLICK:
                     try
                     {
                         var model = JsonConvert.DeserializeObject<BookSelect>(data);
@@ -215,7 +215,7 @@ namespace AldeLia.UI.Controllers.BookList
                     }
                     catch { }
                     break;                
-                case "BOOK_DOWNLOAD":
+                case ScriptingHandler.ACTION_BOOK_DOWNLOAD:
                     try
                     {
                         var model = JsonConvert.DeserializeObject<BookSelect>(data);
@@ -223,7 +223,7 @@ namespace AldeLia.UI.Controllers.BookList
                     }
                     catch { }
                     break;
-                case "BOOK_CANCEL_DOWNLOADING":
+                case ScriptingHandler.ACTION_BOOK_CANCEL_DOWNLOADING:
                     try
                     {
                         var model = JsonConvert.DeserializeObject<BookSelect>(data);
@@ -231,7 +231,7 @@ namespace AldeLia.UI.Controllers.BookList
                     }
                     catch { }
                     break;
-                case "BOOK_DELETE":
+                case ScriptingHandler.ACTION_BOOK_DELETE:
                     try
                     {
                         var model = JsonConvert.DeserializeObject<BookSelect>(data);
@@ -239,7 +239,7 @@ namespace AldeLia.UI.Controllers.BookList
                     }
                     catch { }
                     break;
-                case "BOOK_ADD_TO_BRIEFCASE":
+                case UiEventsHandler.ACTION_BOOK_ADD_TO_BRIEFCASE:
                     try
                     {
                         var model = JsonConvert.DeserializeObject<BookSelect>(data);
@@ -247,15 +247,15 @@ namespace AldeLia.UI.Controllers.BookList
                     }
                     catch { }
                     break;
-                case "MMI_BOOKSHELF_ON_MENU_DELETE_BOOK_CLICK":
-                    WebView.InvokeScript("setAllItemsDeleteMode", true);
+                case UiEventsHandler.MMI_BOOKSHELF_ON_MENU_DELETE_BOOK_CLICK:
+                    WebView.InvokeScript(ScriptingHandler.SCRIPT_BOOKSHELF_SET_ALL_ITEMS_DELETE_MODE, true);
                     break;
-                case "MMI_BOOKSHELF_ON_MENU_ADD_TO_BRIEFCASE":
-                    WebView.InvokeScript("setAllItemsAddToBriefcaseMode", true);
+                case UiEventsHandler.MMI_BOOKSHELF_ON_MENU_ADD_TO_BRIEFCASE:
+                    WebView.InvokeScript(ScriptingHandler.SCRIPT_BOOKSHELF_SET_ALL_ITEMS_ADD_TO_BRIEFCASE_MODE, true);
                     break;
-                case "SHELF_MI_GOTO_BRIEFCASE":
+                case UiEventsHandler.SHELF_MI_GOTO_BRIEFCASE:
                     break;
-                case "MMI_BOOKSHELF_ON_MENU_REFRESH":
+                case UiEventsHandler.MMI_BOOKSHELF_ON_MENU_REFRESH:
                     // A manual refresh is ignored while indexing or a repository query is still
                     // running.
                     if (IsWaitingForIndexResponse || IsWaitingForRepository)
@@ -264,9 +264,9 @@ namespace AldeLia.UI.Controllers.BookList
                     ClearBookListContainer();
                     RequestRefresh();
                     break;
-                case "MMI_BOOKSHELF_ON_MENU_ACTIVATE_CODE":
+                case UiEventsHandler.MMI_BOOKSHELF_ON_MENU_ACTIVATE_CODE:
                     break;
-                case "MMI_BOOKSHELF_ON_MENU_ADD_BOOKS":
+                case UiEventsHandler.MMI_BOOKSHELF_ON_MENU_ADD_BOOKS:
                     break;                
             }
         }
@@ -359,7 +359,7 @@ namespace AldeLia.UI.Controllers.BookList
 
         private void SetLoadingIndicatorVisible(bool value)
         {
-            WebView.InvokeScript("setLoadingIndicatorVisible", value);
+            WebView.InvokeScript(ScriptingHandler.SCRIPT_FUNC_SET_LOADING_INDICATOR_VISIBLE, value);
         }
 
         private System.Windows.Forms.HtmlElement FindBookListItemHtmlElement(string courseId)
@@ -587,7 +587,7 @@ namespace AldeLia.UI.Controllers.BookList
             if (!IsActive)
                 return;
 
-            WebView.InvokeScript("setItemState", string.Format("bookitem-{0}", item.CourseId), "readyToDownload");
+            WebView.InvokeScript(ScriptingHandler.SCRIPT_BOOKSHELF_SET_ITEM_STATE, string.Format("bookitem-{0}", item.CourseId), "readyToDownload");
         }
 
         private void OnBookDownloadPreparing(CousesListItemModel item, int index)
@@ -600,7 +600,7 @@ namespace AldeLia.UI.Controllers.BookList
             if (!IsActive)
                 return;
 
-            WebView.InvokeScript("setItemState", string.Format("bookitem-{0}", item.CourseId), "downloadingProgress");
+            WebView.InvokeScript(ScriptingHandler.SCRIPT_BOOKSHELF_SET_ITEM_STATE, string.Format("bookitem-{0}", item.CourseId), "downloadingProgress");
         }
 
         private void OnBookDownloadFinished(CousesListItemModel item, int index)
@@ -615,7 +615,7 @@ namespace AldeLia.UI.Controllers.BookList
             if (!IsActive)
                 return;
 
-            WebView.InvokeScript("setItemState", string.Format("bookitem-{0}", item.CourseId), "localFile");
+            WebView.InvokeScript(ScriptingHandler.SCRIPT_BOOKSHELF_SET_ITEM_STATE, string.Format("bookitem-{0}", item.CourseId), "localFile");
         }
 
         #endregion

@@ -65,7 +65,7 @@ namespace AldeLia.UI.Controllers.BookList
                         {
                             Resources.ic_work_white_36dp_1x
                         },
-                        "SHELF_MI_GOTO_BRIEFCASE"
+                        UiEventsHandler.SHELF_MI_GOTO_BRIEFCASE
                     ),
                     new TitleBarIconsListItem
                     (
@@ -73,7 +73,7 @@ namespace AldeLia.UI.Controllers.BookList
                         {
                             Resources.ic_refresh_white_36dp
                         },
-                        "MMI_BOOKSHELF_ON_MENU_REFRESH"
+                        UiEventsHandler.MMI_BOOKSHELF_ON_MENU_REFRESH
                     )
                 };
             }
@@ -87,10 +87,10 @@ namespace AldeLia.UI.Controllers.BookList
                 // this class, so base.OnControlAction alone receives them.
                 return new List<MoreMenuListItem>()
                 {
-                    new MoreMenuListItem("Активация кодов", "MMI_BOOKSHELF_ON_MENU_ACTIVATE_CODE"),
-                    new MoreMenuListItem("Удалить книгу", "MMI_BOOKSHELF_ON_MENU_DELETE_BOOK_CLICK"),
-                    new MoreMenuListItem("Книги в портфеле", "MMI_BOOKSHELF_ON_MENU_ADD_TO_BRIEFCASE"),
-                    new MoreMenuListItem("Добавить книги", "MMI_BOOKSHELF_ON_MENU_ADD_BOOKS")
+                    new MoreMenuListItem("Активация кодов", UiEventsHandler.MMI_BOOKSHELF_ON_MENU_ACTIVATE_CODE),
+                    new MoreMenuListItem("Удалить книгу", UiEventsHandler.MMI_BOOKSHELF_ON_MENU_DELETE_BOOK_CLICK),
+                    new MoreMenuListItem("Книги в портфеле", UiEventsHandler.MMI_BOOKSHELF_ON_MENU_ADD_TO_BRIEFCASE),
+                    new MoreMenuListItem("Добавить книги", UiEventsHandler.MMI_BOOKSHELF_ON_MENU_ADD_BOOKS)
                 };
             }
         }
@@ -133,15 +133,15 @@ namespace AldeLia.UI.Controllers.BookList
             // Unmatched commands are ignored here.
             switch (command)
             {
-                case "SHELF_MI_GOTO_BRIEFCASE":
+                case UiEventsHandler.SHELF_MI_GOTO_BRIEFCASE:
                     Listener?.OnShowBriefcaseButtonClick();
                     break;
 
-                case "MMI_BOOKSHELF_ON_MENU_ACTIVATE_CODE":
+                case UiEventsHandler.MMI_BOOKSHELF_ON_MENU_ACTIVATE_CODE:
                     Listener?.OnShowCodeActivationMenuClick();
                     break;
 
-                case "MMI_BOOKSHELF_ON_MENU_ADD_BOOKS":
+                case UiEventsHandler.MMI_BOOKSHELF_ON_MENU_ADD_BOOKS:
                     Listener?.OnAddBooksMenuClick();
                     break;
             }

@@ -40,7 +40,7 @@ namespace AldeLia.UI.Controllers.BookList
                         {
                             Resources.ic_shelf_white_36
                         },
-                        "BRIEFCASE_MI_GOTO_BOOKSHELF"
+                        UiEventsHandler.BRIEFCASE_MI_GOTO_BOOKSHELF
                     ),
                     new TitleBarIconsListItem
                     (
@@ -48,7 +48,7 @@ namespace AldeLia.UI.Controllers.BookList
                         {
                             Resources.ic_refresh_white_36dp
                         },
-                        "MMI_BOOKSHELF_ON_MENU_REFRESH"
+                        UiEventsHandler.MMI_BOOKSHELF_ON_MENU_REFRESH
                     )
                 };
             }
@@ -61,7 +61,7 @@ namespace AldeLia.UI.Controllers.BookList
                 // Delete is the only menu action offered in the briefcase.
                 return new List<MoreMenuListItem>()
                 {
-                    new MoreMenuListItem("Удалить книгу", "MMI_BOOKSHELF_ON_MENU_DELETE_BOOK_CLICK")
+                    new MoreMenuListItem("Удалить книгу", UiEventsHandler.MMI_BOOKSHELF_ON_MENU_DELETE_BOOK_CLICK)
                 };
             }
         }
@@ -100,7 +100,7 @@ namespace AldeLia.UI.Controllers.BookList
                 return;
             }
 
-            if (command == "BRIEFCASE_MI_GOTO_BOOKSHELF")
+            if (command == UiEventsHandler.BRIEFCASE_MI_GOTO_BOOKSHELF)
             {
                 Listener?.OnShowBookshelfButtonClick();
             }
