@@ -27,7 +27,7 @@ namespace AldeLia
         /// Show/hide reader navigation
         /// </summary>
         /// <value></value>
-        bool IsReaderNavConrtolsVisible { get; set; }
+        bool IsReaderNavControlsVisible { get; set; }
 
         /// <summary>
         /// Shows or hides the reader zoom dialog.

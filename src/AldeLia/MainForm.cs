@@ -115,7 +115,7 @@ namespace AldeLia
             // The handler gets the form only after all controls and dialogs are built.
             UiHandler.MainForm = this;
 
-            this.UpdateWaitingSpiner();
+            this.UpdateWaitingSpinner();
         }
         #endregion
 
@@ -281,7 +281,7 @@ namespace AldeLia
             }
         }
 
-        public Boolean IsReaderNavConrtolsVisible
+        public Boolean IsReaderNavControlsVisible
         {
             get
             {
@@ -360,7 +360,7 @@ namespace AldeLia
         /// Centres the busy panel once, for example (1410 - 262) / 2 = 574 and (632 - 64) / 2 =
         /// 284. Nothing shown calls this again on resize.
         /// </summary>
-        private void UpdateWaitingSpiner()
+        private void UpdateWaitingSpinner()
         {
             this.cProgDlg.Left = (this.ClientSize.Width - this.cProgDlg.Width) / 2;
             this.cProgDlg.Top = (this.ClientSize.Height - this.cProgDlg.Height) / 2;

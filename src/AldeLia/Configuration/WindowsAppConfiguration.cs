@@ -61,7 +61,7 @@ namespace AldeLia.Configuration
         {
             get
             {
-                return GetAppdocumentsDirectory();
+                return GetAppDocumentsDirectory();
             }
         }
 
@@ -139,7 +139,7 @@ namespace AldeLia.Configuration
             return Path.Combine(GetAppSystemDirectory(), UI_DIR);
         }
 
-        private string GetAppdocumentsDirectory()
+        private string GetAppDocumentsDirectory()
         {
             return Path.Combine(GetFolderPath(SpecialFolder.Personal), AppName);
         }

@@ -11,7 +11,7 @@ namespace AldeLia.Handlers
         private void OnWebViewDocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
             _currentNavigationId = GetNavigationId();
-            InjectResourses();
+            InjectResources();
             if (WebView.Document != null)
             {
                 WebView.Document.Click -= OnDocumentClickEvent;

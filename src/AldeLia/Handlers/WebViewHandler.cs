@@ -71,7 +71,7 @@ namespace AldeLia.Handlers
         /// <summary>
         /// Инжект ресурсов в главный документ
         /// </summary>
-        private void InjectResourses()
+        private void InjectResources()
         {
             try
             {
@@ -271,20 +271,20 @@ namespace AldeLia.Handlers
 
         private string GetNavigationId()
         {
-            var nav_id = "";
+            var navigationId = "";
 
             try
             {
-                nav_id = WebView.Document.GetElementsByTagName("meta").Cast<HtmlElement>()
+                navigationId = WebView.Document.GetElementsByTagName("meta").Cast<HtmlElement>()
                     .Where(x => x.GetAttribute("name") == "normevia-app-navigation-id")
                     .FirstOrDefault().GetAttribute("content");
             }
             catch (Exception)
             {
-                nav_id = "";
+                navigationId = "";
             }
 
-            return nav_id;
+            return navigationId;
         }
 
         public HtmlElement GetElementById(string id)

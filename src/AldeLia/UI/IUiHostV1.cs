@@ -18,7 +18,7 @@ namespace AldeLia.UI
 
         bool IsReaderZoomDlgVisible { get; set; }
 
-        bool IsReaderNavConrtolsVisible { get; set; }
+        bool IsReaderNavControlsVisible { get; set; }
 
         string ReaderPageCounterText { set; }
 

@@ -46,7 +46,7 @@ namespace AldeLia.Forms.Download
 
                 WindowState = FormWindowState.Minimized;
                 IcTray.Visible = true;
-                IcTray.ShowBalloonTip(BALLLOON_LENGTH,
+                IcTray.ShowBalloonTip(BALLOON_LENGTH,
                     Properties.Resources.string_common_application_name,
                     Properties.Resources.string_notification_download_continues,
                     ToolTipIcon.Info);

@@ -181,10 +181,10 @@ namespace AldeLia.Handlers.UiHandler
             set => _MainForm.IsReaderSearchVisible = value;
         }
 
-        public bool IsReaderNavConrtolsVisible
+        public bool IsReaderNavControlsVisible
         {
-            get => _MainForm.IsReaderNavConrtolsVisible;
-            set => _MainForm.IsReaderNavConrtolsVisible = value;
+            get => _MainForm.IsReaderNavControlsVisible;
+            set => _MainForm.IsReaderNavControlsVisible = value;
         }
 
         public bool IsReaderZoomDlgVisible
@@ -485,7 +485,7 @@ namespace AldeLia.Handlers.UiHandler
             RequestHandler.BeginRegisterUser(login, email, name, surname, patronymic, password, customerId, e =>
             {
                 IsProgDlgVisible = false;
-                if (e != null) ErrorText = $"{e.Message}";
+                if (e != null) ErrorText = e.Message;
                 else
                 {
                     InformationText = "Регистрация успешно выполнена";
@@ -509,7 +509,7 @@ namespace AldeLia.Handlers.UiHandler
             RequestHandler.BeginCreateCustomerId((customerId, e) =>
             {
                 IsProgDlgVisible = false;
-                if (e != null) ErrorText = $"{e.Message}";
+                if (e != null) ErrorText = e.Message;
                 else onComplete?.Invoke(customerId);
             });
         }
@@ -674,7 +674,7 @@ namespace AldeLia.Handlers.UiHandler
         /// Indexing starts only the first time any book list controller starts, whichever one that
         /// is, and stays started for the rest of this handler's life.
         /// </summary>
-        public void OnBookListControllertStarted()
+        public void OnBookListControllerStarted()
         {
             if (!IsInitialIndexationStarted)
             {

@@ -56,7 +56,7 @@ namespace AldeLia.UI.Controllers
 		private Handlers.IWebViewHandler WebView;
 		private IxveTec.Handlers.IContentReaderHandler ContentReader;
 		private Handlers.UiEventsHandler Events;
-		private TextSearchDirection CurrentSeachDirection;
+		private TextSearchDirection CurrentSearchDirection;
 		private int HighlightTagsCount;
 
 		public ContentReaderController(
@@ -202,7 +202,7 @@ namespace AldeLia.UI.Controllers
 			ContentReader.BeginSearch((isSearchSuccess)=> {
 				// The direction is stored when the search finishes, so the next DocumentCompleted
 				// highlights in the matching direction.
-				CurrentSeachDirection = direction;
+				CurrentSearchDirection = direction;
 				Parent.IsProgDlgVisible = false;
 
 				if (!isSearchSuccess)
@@ -474,7 +474,7 @@ namespace AldeLia.UI.Controllers
 			ContentReader.SaveState();
 			ContentReader.CancelTasks();
 			IsTextSearchActive = false;
-			Parent.IsReaderNavConrtolsVisible = false;
+			Parent.IsReaderNavControlsVisible = false;
 			Parent.IsReaderZoomDlgVisible = false;
 		}
 
@@ -509,10 +509,10 @@ namespace AldeLia.UI.Controllers
 			Parent.ReaderPageCounterText = String.Format("{0} ({1})",
 				ContentReader.CurrentSpinePosition + 1,
 				ContentReader.SpineItemsCount);
-			Parent.IsReaderNavConrtolsVisible = ContentReader.CurrentSpinePosition >= 0 &&
+			Parent.IsReaderNavControlsVisible = ContentReader.CurrentSpinePosition >= 0 &&
 				ContentReader.SpineItemsCount > 0;
 
-			if (IsTextSearchActive) ExecScriptHighlight(CurrentSeachDirection);
+			if (IsTextSearchActive) ExecScriptHighlight(CurrentSearchDirection);
 
 			UpdateBookmarkIconState();
 			UpdateBottomBarState();

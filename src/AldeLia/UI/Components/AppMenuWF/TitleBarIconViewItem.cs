@@ -26,10 +26,10 @@ namespace AldeLia.UI.Components.AppMenuWF
             // Starts at the host's right edge and moves left of every existing child, so icons
             // fill right to left. In a 300 px host with one icon at 264, the next goes to 228.
             int left = host.Width - Picture.Width;
-            foreach (var control in host.Controls)
+            foreach (Control control in host.Controls)
             {
-                var currenLeft = ((Control)control).Left - Picture.Width;
-                left = (currenLeft < left) ? currenLeft : left;
+                var currentLeft = control.Left - Picture.Width;
+                left = (currentLeft < left) ? currentLeft : left;
             }
             Picture.Left = left;
 

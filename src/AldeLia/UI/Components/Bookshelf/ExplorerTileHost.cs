@@ -19,7 +19,7 @@ namespace AldeLia.UI.Components.Bookshelf
 
         public bool IsAddingToBriefcaseModeEnabled { get; set; } = false;
 
-        public bool IsBookDeleteLayoutVisibile { get; set; } = false;
+        public bool IsBookDeleteLayoutVisible { get; set; } = false;
         public Dictionary<string, ITileItem> Items => _items;
 
         public Action<string, bool> OnBookAddingToBriefcaseClick { get; set; }

@@ -9,7 +9,7 @@ namespace AldeLia.UI.Components.Dialogs
     /// </summary>
     public partial class DownloadingProgressForm : Form, IDownloaderNotification
     {
-        protected const int BALLLOON_LENGTH = 3000;
+        protected const int BALLOON_LENGTH = 3000;
         private const double MEGABYTE = 1024 * 1024;
 
         public event Action OnCancel;

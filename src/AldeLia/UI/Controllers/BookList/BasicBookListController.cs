@@ -29,7 +29,7 @@ namespace AldeLia.UI.Controllers.BookList
     {
         public interface IOnInteractionListener : IUiHost
         {
-            void OnBookListControllertStarted();
+            void OnBookListControllerStarted();
             void BookListControllerRequestStartBookDownload(string courseId);
             void BookListControllerRequestStopBookDownload(string courseId);
             void BookListControllerBeginPrepareContent(string courseId);
@@ -55,7 +55,7 @@ namespace AldeLia.UI.Controllers.BookList
 
         protected CompositeDisposable Disposables;
 
-        protected LoadPicturesUseCase LoadPicturesInterractor;
+        protected LoadPicturesUseCase LoadPicturesInteractor;
         protected IBookDownloaderService DownloaderService;
 
         protected BookshelfRepositorySearchQuery SearchQuery = new BookshelfRepositorySearchQuery();
@@ -143,7 +143,7 @@ namespace AldeLia.UI.Controllers.BookList
 
         public virtual void OnLeaveController()
         {
-            LoadPicturesInterractor?.Dispose();
+            LoadPicturesInteractor?.Dispose();
             Disposables.Dispose();
             // A list query cut off here never completes, so the next visit must be free to ask again.
             _IsWaitingForRepository = false;
@@ -157,7 +157,7 @@ namespace AldeLia.UI.Controllers.BookList
         private void OnDocumentCompleted()
         {
             if (!IsActive) return;
-            Listener.OnBookListControllertStarted();
+            Listener.OnBookListControllerStarted();
             this.BookList = new List<CousesListItemModel>();
             SearchQuery.TextQuery = "";
             RequestRefresh();
@@ -315,10 +315,10 @@ namespace AldeLia.UI.Controllers.BookList
         /// <summary>
         /// Makes search inside current list.
         /// </summary>
-        protected CousesListItemModel FindBook(string courceId)
+        protected CousesListItemModel FindBook(string courseId)
         {
             // A null id is matched as an empty string; returns null when nothing matches.
-            return BookList?.Where((x) => x.CourseId == (courceId ?? "")).FirstOrDefault();
+            return BookList?.Where((x) => x.CourseId == (courseId ?? "")).FirstOrDefault();
 
         }
 
@@ -329,9 +329,9 @@ namespace AldeLia.UI.Controllers.BookList
 
             // The previous cover loader is disposed so results from an older list cannot arrive
             // later.
-            LoadPicturesInterractor?.Dispose();
-            LoadPicturesInterractor = Resolve<LoadPicturesUseCase>();
-            LoadPicturesInterractor.Execute(new LoadPicturesUseCase.Params(courseIdList), OnBookCoverReceived);
+            LoadPicturesInteractor?.Dispose();
+            LoadPicturesInteractor = Resolve<LoadPicturesUseCase>();
+            LoadPicturesInteractor.Execute(new LoadPicturesUseCase.Params(courseIdList), OnBookCoverReceived);
         }
 
         protected SetToBriefcaseUseCase.Params MapSetToBriefcaseUseCase(CousesListItemModel item, bool isMarked)
